@@ -112,7 +112,7 @@ namespace SentinelLDK
             }
         }
 
-        private hasp_info? GetHaspInfo()
+        private FeatureCollection? GetHaspInfo()
         {
             string xmlInData = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?>" +
                                 "<haspformat root=\"hasp_info\"> " +
@@ -126,7 +126,7 @@ namespace SentinelLDK
             if (Hasp.GetInfo(scope.Scope, xmlInData, VendorCode.Code, ref xmlOutData) == HaspStatus.StatusOk)
             {
                 xmlOutData = xmlOutData.Replace("\n", "\r\n");
-                return XmlExtension.Parse<hasp_info>(xmlOutData);
+                return XmlExtension.Parse<FeatureCollection>(xmlOutData);
             }
             return null;
         }

@@ -77,6 +77,16 @@ namespace SentinelLDK {
         [System.Xml.Serialization.XmlElementAttribute("feature", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public FeatureInfo[] Items { get; set; }
     }
+
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+    public class FeatureInfo {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int id { get; set; }
+
+        [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public hasp_infoFeatureLicense license { get; set; }
+    }
 }
 
 
@@ -146,6 +156,19 @@ namespace SentinelLDK {
     }
 }
 
+
+[System.Serializable()]
+[System.Xml.Serialization.XmlRootAttribute(Namespace = "", IsNullable = false)]
+public class host_fingerprint {
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string type { get; set; }
+
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string crc { get; set; }
+
+    [System.Xml.Serialization.XmlTextAttribute()]
+    public string Value { get; set; }
+}
 
 public static class host_fingerprint_extension {
     public static List<host_fingerprint> Parse(string xml) {
