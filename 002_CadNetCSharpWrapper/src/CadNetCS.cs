@@ -688,7 +688,7 @@ namespace CadNetCSharpWrapper
                     // is not the identity.
                     if (!trMatrix.Equals(CADMatrix.Identity))
                     {
-                        matTrans = CADMatrix.MatXMat(trMatrix, matTrans);
+                        matTrans = CADMatrix.MatXMat(matTrans, trMatrix);
                     }
                 }
                 return matTrans;
@@ -1394,6 +1394,9 @@ namespace CadNetCSharpWrapper
                 if (!trMatrix.Equals(CADMatrix.Identity))
                 {
                     pt = trMatrix.PtXMat(box.Center);
+                    // A copy is carried, so that a block's text stays as read for its next insert.
+                    text = new CADText();
+                    text.Clone(entity);
                     Transformer.Transform(text, trMatrix);
                 }
 
