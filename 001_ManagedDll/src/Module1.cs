@@ -97,7 +97,7 @@ namespace ManagedDll {
             string inFile, outFile, error = null;
             inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
             outFile = Marshal.PtrToStringAnsi((IntPtr)outFileName);
-            bool ret = this.cs.ConvertDwgDxf(inFile, outFile, ref error);
+            bool ret = this.cs.ConvertDwgDxf(inFile, outFile, out error);
             IntPtr errorPtr = Marshal.StringToCoTaskMemAnsi(error);
             sbyte* source = (sbyte*)errorPtr.ToPointer();
             if (errStr != null) {
@@ -117,7 +117,7 @@ namespace ManagedDll {
         public unsafe int LoadFile(sbyte* inFileName, sbyte* errStr) {
             string inFile, error = null;
             inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            bool ret = this.cs.LoadFile(inFile, ref error);
+            bool ret = this.cs.LoadFile(inFile, out error);
             IntPtr errorPtr = Marshal.StringToCoTaskMemAnsi(error);
             sbyte* source = (sbyte*)errorPtr.ToPointer();
             if (errStr != null) {
@@ -142,7 +142,7 @@ namespace ManagedDll {
             string inFile, layers, lineTypes = null;
             layers = null;
             inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            bool ret = this.cs.GetLayerLineType(ref layers, ref lineTypes, inFile);
+            bool ret = this.cs.GetLayerLineType(out layers, out lineTypes, inFile);
             IntPtr layersPtr = Marshal.StringToCoTaskMemUni(layers);
             char* layersChars = (char*)layersPtr.ToPointer();
             if (layersChars != null) {
@@ -162,7 +162,7 @@ namespace ManagedDll {
             string inFile, patterns, dimensions = null;
             patterns = null;
             inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            bool ret = this.cs.GetPatternsAndDims(ref patterns, ref dimensions, inFile);
+            bool ret = this.cs.GetPatternsAndDims(out patterns, out dimensions, inFile);
             IntPtr patternsPtr = Marshal.StringToCoTaskMemUni(patterns);
             char* patternsChars = (char*)patternsPtr.ToPointer();
             if (patternsChars != null) {
@@ -180,7 +180,7 @@ namespace ManagedDll {
 
         public unsafe int GetSplineList(char** pPatCollList) {
             string splines = null;
-            bool ret = this.cs.GetSplineList(ref splines);
+            bool ret = this.cs.GetSplineList(out splines);
             IntPtr splinesPtr = Marshal.StringToCoTaskMemUni(splines);
             char* splinesChars = (char*)splinesPtr.ToPointer();
             if (splinesChars != null) {
@@ -188,6 +188,12 @@ namespace ManagedDll {
             }
             Marshal.FreeCoTaskMem(splinesPtr);
             return ret ? 1 : 0;
+        }
+
+        public unsafe bool GetDxfThickness(float* thickness) {
+            bool ret = this.cs.GetDxfThickness(out float value);
+            *thickness = value;
+            return ret;
         }
 
         public unsafe bool ExportDxfDwgA(sbyte* strPatterns, sbyte* strDimensions, sbyte* outputName, sbyte* type, sbyte* version) {
