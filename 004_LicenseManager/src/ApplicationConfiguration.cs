@@ -14,8 +14,8 @@ internal static class ApplicationConfiguration
         // see https://aka.ms/applicationconfiguration.
         Application.EnableVisualStyles();
         // These calls must run before the first window exists; SetCompatibleTextRenderingDefault
-        // throws once one has been created.
+        // throws once one has been created. On .NET Framework the system-aware DPI mode is
+        // declared in app.manifest instead of by a call here.
         Application.SetCompatibleTextRenderingDefault(false);
-        Application.SetHighDpiMode(HighDpiMode.SystemAware);
     }
 }

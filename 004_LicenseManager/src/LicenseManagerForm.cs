@@ -119,11 +119,11 @@ namespace LicenseManager
                         case SentinelLDK.LicenseProperties.LicenseTypes.Perpetual:
                             message += " It is perpetual, please enjoy.";
                             break;
-                        case SentinelLDK.LicenseProperties.LicenseTypes.Traditional:
+                        case SentinelLDK.LicenseProperties.LicenseTypes.Expiration:
                             // ExpirationDate is read as Unix seconds and must fit in an int.
                             message += $" Expiration date is {Utility.ConvertUnixEpochTime(int.Parse(((Dictionary<string, object>)result.Output)["ExpirationDate"].ToString())).ToString()}";
                             break;
-                        case SentinelLDK.LicenseProperties.LicenseTypes.Trial:
+                        case SentinelLDK.LicenseProperties.LicenseTypes.Timed:
                             //The trial license SDDJAPI100 doesn't have trial type.
                             break;
                     }

@@ -279,6 +279,8 @@ namespace LicenseManager.RehostDlg
             // 
             // dataGridView
             // 
+            // No placeholder row for new entries: Mono's grid cannot bind columns while it exists.
+            this.dataGridView.AllowUserToAddRows = false;
             this.dataGridView.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             this.dataGridView.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;

@@ -54,7 +54,8 @@ namespace LicenseManager.SuppDownload
 
             using (var httpClient = new HttpClient())
             {
-                using (var inputStream = httpClient.GetStreamAsync(_helper.GetDownloadUrl(), _cancelTokenSource.Token).Result)
+                using (var inputStream = httpClient.GetAsync(_helper.GetDownloadUrl(), HttpCompletionOption.ResponseHeadersRead, _cancelTokenSource.Token)
+                    .Result.EnsureSuccessStatusCode().Content.ReadAsStreamAsync().Result)
                 {
                     using (var outputStream = System.IO.File.Open(_helper.PackupPath, System.IO.FileMode.Create))
                     {

@@ -156,7 +156,7 @@ namespace LicenseManager.SuppDownload
             const byte padding = 0x00;
             const int pathLength = 260;
             var buffer = new byte[pathLength];
-            Array.Fill(buffer, padding);
+            for (int i = 0; i < buffer.Length; i++) buffer[i] = padding;
 
             using (Stream outputStream = File.Open(_setupFilePath, FileMode.Create))
             {

@@ -24,7 +24,10 @@ namespace LicenseManager.Tabs
 
         private void FilesDownload_Load(object sender, EventArgs e)
         {
-            
+            // Drives are listed without the trailing '\', as btnDownloadSupp_Click joins them
+            // ("E:").
+            foreach (string drive in Environment.GetLogicalDrives())
+                comboBoxDrive.Items.Add(drive.TrimEnd('\\'));
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace LicenseManager.Tabs
                     if (result.Success)
                     {
                         LicenseData targetLicense = null;
-                        foreach (var (key, value) in (Dictionary<string, object>)result.Output)
+                        foreach (var value in ((Dictionary<string, object>)result.Output).Values)
                         {
                             var list = (List<LicenseData>)value;
                             for (var i = 0; i < list.Count; i++)
@@ -83,8 +83,8 @@ namespace LicenseManager.Tabs
                             keyIDValue.Enabled = true;
                             typeValue.Text = targetLicense.License.GetLicenseType().ToString();
                             typeValue.Enabled = true;
-                            // An expiry date is shown only for MaintenanceTime licenses.
-                            expiresValue.Text = targetLicense.License.GetLicenseType() == LicenseProperties.LicenseTypes.MaintenanceTime
+                            // An expiry date is shown only for Expiration licenses.
+                            expiresValue.Text = targetLicense.License.GetLicenseType() == LicenseProperties.LicenseTypes.Expiration
                                 ? Utility.ConvertUnixEpochTime(targetLicense.License.ExpirationDate).ToString()
                                 : "N/A";
                             expiresValue.Enabled = true;
@@ -163,7 +163,7 @@ namespace LicenseManager.Tabs
                 $"Customer Number: {customerNumberValue.Text}"
             };
             // Lines are joined with '\n' only, in the same order as the on-screen rows.
-            Clipboard.SetText(string.Join('\n', lines));
+            Clipboard.SetText(string.Join("\n", lines));
             MessageBox.Show("Copied to clipboard.", Context.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }

@@ -1,4 +1,4 @@
-using LicenseIni = LicenseManager.LicenseApplication.LicenseIni;
+using LicenseIni = LicenseManager.LicenseIni;
 using SimpleKeys = SentinelLDK.SimpleKeys;
 using SentinelDetachableProduct = SentinelLDK.DetachableProduct;
 using LicenseManager.RehostDlg;
