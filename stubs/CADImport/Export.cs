@@ -102,9 +102,14 @@ namespace DirectCADtoDXF
         {
             string[] names = { "POINT", "LINE", "ARC", "CIRCLE", "ELLIPSE", "SPLINE", "POLYLINE", null, "TEXT", "MTEXT", "INSERT", "INSERT" };
             if ((int)e.EntType >= names.Length || names[(int)e.EntType] == null) return;
-            W(0, names[(int)e.EntType], 8, e.Layer.Name, 6, e.LineType.Name);
+            // From R13 on, SPLINE and MTEXT need their subclass markers (group 100).
+            string subclass = e.EntType == EntityType.Spline ? "AcDbSpline" : e.EntType == EntityType.MText ? "AcDbMText" : null;
+            W(0, names[(int)e.EntType]);
+            if (subclass != null) W(100, "AcDbEntity");
+            W(8, e.Layer.Name, 6, e.LineType.Name);
             if (!e.OwnColor.IsEmpty) W(62, AciColors.ToAci(e.OwnColor));
             if (paperSpace) W(67, 1);
+            if (subclass != null) W(100, subclass);
             if (e is CADEllipse)
             {
                 CADEllipse ellipse = (CADEllipse)e;

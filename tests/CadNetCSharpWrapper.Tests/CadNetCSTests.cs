@@ -144,6 +144,13 @@ namespace CadNetCSharpWrapper.Tests
                 SameShapes(p1, d1, p2, d2);
             }
 
+            // SPLINE and MTEXT carry their subclass markers, which other DXF readers need.
+            string written = File.ReadAllText(Out("more.dxf"));
+            foreach (string entity in new[] { "Spline", "MText" })
+            {
+                Assert.Matches("0\r\n" + entity.ToUpper() + "\r\n100\r\nAcDbEntity\r\n8\r\n.*\r\n(.*\r\n)*?100\r\nAcDb" + entity + "\r\n", written);
+            }
+
             Assert.False(cad.ConvertDwgDxf(Data("shapes.dxf"), Out("shapes.dwg"), out string dwgErr));
             Assert.Equal("", dwgErr);
             Assert.False(File.Exists(Out("shapes.dwg")));
