@@ -118,7 +118,7 @@ namespace DirectCADtoDXF
                 P(10, new DPoint(m * e.Point.X, e.Point.Y, e.Point.Z));
                 P(11, new DPoint(m * axis.X, axis.Y, axis.Z));
                 P(210, ellipse.Extrusion);
-                W(40, ellipse.Ratio, 41, ellipse.Closed ? 0.0 : ellipse.StartParam * Math.PI / 180, 42, ellipse.Closed ? 2 * Math.PI : ellipse.EndParam * Math.PI / 180);
+                W(40, ellipse.Ratio, 41, ellipse.Closed ? 0.0 : CADMath.Radian(ellipse.StartParam), 42, ellipse.Closed ? 2 * Math.PI : CADMath.Radian(ellipse.EndParam));
                 return;
             }
             if (!(e is CADSpline)) P(10, e.Point);
