@@ -1169,7 +1169,7 @@ namespace CadNetCSharpWrapper
                         cadLine.Point = ptList[i - 1];
                         cadLine.Point1 = ptList[i];
                         cadLine.Layer = newEllipse.Layer;
-                        cadLine.LineType = newEllipse.LineType;
+                        cadLine.LineType = new CADLineType();
 
                         cadLine.LineType.Name = "Continuous";
                         // These points already come from the transformed ellipse, so each segment
@@ -1246,9 +1246,9 @@ namespace CadNetCSharpWrapper
                     line.Point1 = listPt[i];
 
                     line.Layer = entity.Layer;
-                    line.LineType = entity.LineType;
-                    // This renames the entity's own line type object, since the line shares it
-                    // rather than copying it.
+                    // The line gets a line type of its own, so the entity's line type keeps its
+                    // name.
+                    line.LineType = new CADLineType();
                     line.LineType.Name = "Continuous";
 
                     ExportLine(line, ref patColl, ref dimColl, trMatrix);
@@ -1492,7 +1492,7 @@ namespace CadNetCSharpWrapper
                         line.Point1 = pts[j];
 
                         line.Layer = entity.Layer;
-                        line.LineType = entity.LineType;
+                        line.LineType = new CADLineType();
 
                         line.LineType.Name = "Continuous";
 
@@ -1504,7 +1504,7 @@ namespace CadNetCSharpWrapper
                     lineTemp.Point = pts[0];
                     lineTemp.Point1 = pts[3];
                     lineTemp.Layer = entity.Layer;
-                    lineTemp.LineType = entity.LineType;
+                    lineTemp.LineType = new CADLineType();
                     lineTemp.LineType.Name = "Continuous";
                     ExportLine(lineTemp, ref patColl, ref dimColl, trMatrix);
                 }

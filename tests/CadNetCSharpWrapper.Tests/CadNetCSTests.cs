@@ -227,6 +227,10 @@ namespace CadNetCSharpWrapper.Tests
             // Two triangle faces of the mesh: their sides, the shared diagonal twice.
             Assert.Equal(new[] { "20,20,2,0", "22,20,0,2", "20,20,2,2", "20,20,2,2", "22,22,-2,0", "20,20,0,2" },
                 p.lines.Skip(18).Take(6).Select(l => $"{l.origin.X},{l.origin.Y},{l.dx},{l.dy}"));
+            // Their "Continuous" pieces leave the drawing's own line types as read.
+            CadNetCS cad = new CadNetCS();
+            Assert.True(cad.GetPatternsAndDims(out _, out _, Data("more.dxf")));
+            Assert.All(cad.GetCurrentLayout().Entities, e => Assert.Equal("ByLayer", e.LineType.Name));
         }
 
         [Fact]
