@@ -1461,14 +1461,17 @@ namespace CadNetCSharpWrapper
                 int M = polyLine.MeshM;
                 int N =  polyLine.MeshN;
                 // In a polyface mesh, the records from index MeshM onward are face records. Each
-                // one refers to vertices by 1-based index, which is why 1 is subtracted below.
+                // one refers to vertices by 1-based index, which is why 1 is subtracted below. A
+                // negative index marks a hidden edge, and a fourth index of 0 a triangle, whose
+                // fourth corner repeats the third.
                 for(int i = M; i<polyLine.Count;i++)
                 {
                     CADVertex vIndex = polyLine.Entities[i] as CADVertex;
-                    CADVertex v1 = polyLine.Entities[vIndex.PolyFaceVertexIndex1 - 1] as CADVertex;
-                    CADVertex v2 = polyLine.Entities[vIndex.PolyFaceVertexIndex2 - 1] as CADVertex;
-                    CADVertex v3 = polyLine.Entities[vIndex.PolyFaceVertexIndex3 - 1] as CADVertex;
-                    CADVertex v4 = polyLine.Entities[vIndex.PolyFaceVertexIndex4 - 1] as CADVertex;
+                    int index4 = vIndex.PolyFaceVertexIndex4 == 0 ? vIndex.PolyFaceVertexIndex3 : vIndex.PolyFaceVertexIndex4;
+                    CADVertex v1 = polyLine.Entities[Math.Abs(vIndex.PolyFaceVertexIndex1) - 1] as CADVertex;
+                    CADVertex v2 = polyLine.Entities[Math.Abs(vIndex.PolyFaceVertexIndex2) - 1] as CADVertex;
+                    CADVertex v3 = polyLine.Entities[Math.Abs(vIndex.PolyFaceVertexIndex3) - 1] as CADVertex;
+                    CADVertex v4 = polyLine.Entities[Math.Abs(index4) - 1] as CADVertex;
 
                     List<DPoint> pts = new List<DPoint>();
 

@@ -335,11 +335,11 @@ namespace CADImport
         private static CADVertex ReadVertex(Record r)
         {
             CADVertex v = new CADVertex { Point = r.P(10), Bulge = r.D(42) };
-            v.PolyFaceVertexIndex1 = Math.Abs(r.I(71));
-            v.PolyFaceVertexIndex2 = Math.Abs(r.I(72));
-            v.PolyFaceVertexIndex3 = Math.Abs(r.I(73));
-            // A triangle face's fourth corner repeats its third.
-            v.PolyFaceVertexIndex4 = r.I(74) == 0 ? v.PolyFaceVertexIndex3 : Math.Abs(r.I(74));
+            // As the file gives them: a negative index marks a hidden edge, and a triangle's fourth is 0.
+            v.PolyFaceVertexIndex1 = r.I(71);
+            v.PolyFaceVertexIndex2 = r.I(72);
+            v.PolyFaceVertexIndex3 = r.I(73);
+            v.PolyFaceVertexIndex4 = r.I(74);
             return v;
         }
 
