@@ -388,11 +388,13 @@ namespace CadNetCSharpWrapper
             bool result = false;
             string strErr = "";
 
-            // The spline state is static and shared by every call. It is reset here so that one
-            // file's splines do not carry over into the next.
+            // The spline state and the insert nesting depth are static and shared by every call.
+            // They are reset here so that one file's splines, or an insert whose export threw, do
+            // not carry over into the next.
             EntityExporter.isProcessSpline = false;
             EntityExporter.spPatCollList = new List<PatternCollection>();
             EntityExporter.spPatColl = new PatternCollection();
+            EntityExporter.g_count = 0;
 
             try
             {
@@ -1110,7 +1112,9 @@ namespace CadNetCSharpWrapper
                     minorRadius = DPoint.Distance(ptCenter, minorPt);
                     ratio = minorRadius / majorRadius;
                     ptEnd = matTr.PtXMat(ptEnd);
-                    newEllipse.Point = ptCenter;
+                    // The sampling below mirrors the centre's X again for a negative extrusion, so
+                    // the centre is stored unmirrored.
+                    newEllipse.Point = cadEllipse.Extrusion.Z < 0 ? new DPoint(-ptCenter.X, ptCenter.Y, ptCenter.Z) : ptCenter;
                     newEllipse.Radius = majorRadius;
                     newEllipse.Ratio = ratio;
                     newEllipse.Angle = rdn;
@@ -1279,7 +1283,8 @@ namespace CadNetCSharpWrapper
                 // g_count is the current insert nesting depth. Only the outermost insert (depth 1)
                 // sets g_layerName and g_Entity. Lines and circles at any depth below it report
                 // that layer. Decrementing after the loop keeps the count balanced for the next
-                // sibling, unless an exception is thrown partway through.
+                // sibling. An exception partway through leaves it raised until GetPatternsAndDims
+                // resets it for the next file.
                 g_count++;
                 if (g_count == 1)
                 {
