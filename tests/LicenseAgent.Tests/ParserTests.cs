@@ -143,6 +143,18 @@ namespace LicenseAgent.Tests
         }
 
         [Fact]
+        public void SaveTo_KeepsAnExistingFileUnlessOverwriting()
+        {
+            File.WriteAllText("license.xml", "kept");
+            var license = new LicenseProperties { Type = "timed" };
+
+            Assert.False(license.SaveTo("license.xml", false));
+            Assert.Equal("kept", File.ReadAllText("license.xml"));
+            Assert.True(license.SaveTo("license.xml", true));
+            Assert.Equal("timed", XmlExtension.Read<LicenseProperties>("license.xml").Type);
+        }
+
+        [Fact]
         public void GetConfig_ReadsTheChosenProfile()
         {
             File.WriteAllText("app.config", "<configuration><appSettings>" +

@@ -88,12 +88,15 @@ namespace SentinelLDK
         }
 
         /// <summary>
-        /// FileMode.Create truncates an existing file regardless of the overwrite flag, and
-        /// FileShare.None makes a concurrent reader or writer fail with IOException, which triggers
-        /// a retry.
+        /// Without overwrite an existing file is left as it is and false is returned; otherwise
+        /// FileMode.Create replaces it, and FileShare.None makes a concurrent reader or writer
+        /// fail with IOException, which triggers a retry.
         /// </summary>
         public static bool SaveTo<T>(this T o, string file, bool overwrite, int retries = 0, int waitInterval = 250) where T: new()
         {
+            if (!overwrite && File.Exists(file))
+                return false;
+
             // number of tries to save file return 1 if not retrying
             int tries = (retries > 0) ? retries : 1;
 
