@@ -183,7 +183,7 @@ namespace LicenseAgent
             if (CheckForInternetConnection())
             {
 
-                HttpClient activeClient = new HttpClient();
+                using HttpClient activeClient = new HttpClient();
                 string url = profile.EmsServerUrl + "/ems/api/v5/activations/bulkActivate";
                 string up = "pkId:" + ProductKey;
                 var authToken = Encoding.UTF8.GetBytes(up);
@@ -198,10 +198,8 @@ namespace LicenseAgent
                 string b64c2vp = @"<bulkActivation><activationProductKeys><activationProductKey><activationQuantity>1</activationQuantity><pkId>" + ProductKey +
                     "</pkId></activationProductKey></activationProductKeys><extnLDK><C2V><![CDATA[" + c2v +
                     "]]></C2V><removeLicensesBeforeUpdates>false</removeLicensesBeforeUpdates></extnLDK></bulkActivation>";
-                HttpContent content = null;
-
-                content = new StringContent(b64c2vp, Encoding.UTF8, "application/xml");
-                HttpResponseMessage activeResponse = await activeClient.PostAsync(url, content).ConfigureAwait(false);
+                using HttpContent content = new StringContent(b64c2vp, Encoding.UTF8, "application/xml");
+                using HttpResponseMessage activeResponse = await activeClient.PostAsync(url, content).ConfigureAwait(false);
 
                 string updateContent = await activeResponse.Content.ReadAsStringAsync();
                 if (activeResponse.IsSuccessStatusCode)
@@ -250,7 +248,7 @@ namespace LicenseAgent
             if (CheckForInternetConnection())
             {
 
-                HttpClient searchClient = new HttpClient();
+                using HttpClient searchClient = new HttpClient();
                 string url = profile.EmsServerUrl + "/ems/api/v5/activations?productkey=" + ProductKey;
                 string up = "pkId:" + ProductKey;
                 var authToken = Encoding.UTF8.GetBytes(up);
@@ -262,7 +260,7 @@ namespace LicenseAgent
                 {
                     searchClient.DefaultRequestHeaders.Authorization = ahv;
                     searchClient.DefaultRequestHeaders.Add("Accept", "application/xml");
-                    HttpResponseMessage SearchResponse = await searchClient.GetAsync(url).ConfigureAwait(false);
+                    using HttpResponseMessage SearchResponse = await searchClient.GetAsync(url).ConfigureAwait(false);
                     string consoleInfos = await SearchResponse.Content.ReadAsStringAsync();
                     if (SearchResponse.IsSuccessStatusCode)
                     {
@@ -279,7 +277,7 @@ namespace LicenseAgent
                     }
                     searchClient.Dispose();
 
-                    HttpClient getClient = new HttpClient();
+                    using HttpClient getClient = new HttpClient();
                     getClient.DefaultRequestHeaders.Authorization = ahv;
                     getClient.DefaultRequestHeaders.Add("Accept", "application/xml");
                     foreach (var GetInfos in aIds)
@@ -288,7 +286,7 @@ namespace LicenseAgent
                         string url1 = profile.EmsServerUrl + "/ems/api/v5/activations/" + groupActivationID;
                         // A non-success response leaves that entry's c2vp and keyid unset, so it
                         // can never match KeyId below.
-                        HttpResponseMessage GetActivationResponse = await getClient.GetAsync(url1).ConfigureAwait(false);
+                        using HttpResponseMessage GetActivationResponse = await getClient.GetAsync(url1).ConfigureAwait(false);
                         string console0 = await GetActivationResponse.Content.ReadAsStringAsync();
                         if (GetActivationResponse.IsSuccessStatusCode)
                         {

@@ -56,8 +56,9 @@ namespace LicenseLibraryProject.SentinelLDK
         {
             try
             {
-                // Replaces the client made in the constructor, and that one is never disposed;
-                // because it is a fresh client, the header below is added only once per call.
+                // Replaces the previous client, disposing it first; because it is a fresh client,
+                // the header below is added only once per call.
+                updateClient.Dispose();
                 updateClient = new HttpClient();
 
                 string requestUrl = this.profile.EmsServerUrl + "/ems/api/v5/activations/bulkActivate";
