@@ -115,8 +115,8 @@ namespace LicenseLibraryProject
         }
 
         /// <summary>
-        /// An empty session list is reported as failure, and any exception returns a default
-        /// result.
+        /// An empty session list is reported as failure, and any exception returns a failed
+        /// result carrying its message.
         /// </summary>
         public static OperationResult GetAllSesseions()
         {
@@ -142,9 +142,9 @@ namespace LicenseLibraryProject
 
                 return result;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return new OperationResult();
+                return new OperationResult { Error = ex.Message };
             }
         }
 
