@@ -16,7 +16,7 @@ namespace LicenseManager
         {
             var transform = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-            return transform.ToLocalTime().AddSeconds(seconds);
+            return transform.AddSeconds(seconds).ToLocalTime();
         }
 
         /// <summary>

@@ -52,6 +52,24 @@ namespace LicenseManager.Tests
         }
 
         [Fact]
+        public void UnixTimeInSummerIsShownWithTheSummerOffset()
+        {
+            string oldZone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                // 2024-07-01 00:00 UTC is 02:00 in Berlin's summer time (01:00 with 1970's offset).
+                Assert.Equal(new DateTime(2024, 7, 1, 2, 0, 0), Utility.ConvertUnixEpochTime(1719792000));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", oldZone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void UnknownAppModeFallsBackToAP100US()
         {
             SetAppSetting("appMode", "INFO");
