@@ -121,6 +121,27 @@ namespace LicenseManager.Tests
         }
 
         [Fact]
+        public void FailedDownloadIsReportedAndTheWizardCannotGoOn()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            // Nothing listens on the port once it is stopped, so the connection is refused.
+            SetAppSetting("downloadByCustomerIdFormat", $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/{{customer_id}}.zip");
+            port.Stop();
+            var wizard = new SuppWizard { Mode = SuppWizardMode.DownloadForCurrentLicense, CustomerId = "C42" };
+
+            wizard.Show();
+            var label = Field<Label>(Field<Panel>(wizard, "wizardPanel").Controls[0], "progressLabel");
+            var apply = Field<Button>(wizard, "applyButton");
+            DateTime deadline = DateTime.Now.AddSeconds(10);
+            while (!apply.Enabled && !label.Text.StartsWith("Download failed: ") && DateTime.Now < deadline)
+                Application.DoEvents();
+
+            Assert.StartsWith("Download failed: ", label.Text);
+            Assert.False(apply.Enabled);
+        }
+
+        [Fact]
         public void UnreadablePackupIsReportedAndTheWizardCannotGoOn()
         {
             string packup = Path.Combine(WorkDir, "DRIMAC.zip");

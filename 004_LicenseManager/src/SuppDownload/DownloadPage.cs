@@ -105,7 +105,13 @@ namespace LicenseManager.SuppDownload
         {
             _cancelTokenSource.Dispose();
             // BackgroundWorker raises RunWorkerCompleted whether DoWork finished, returned early
-            // or threw, so the wizard's apply button is enabled in every case.
+            // or threw. A failed download is reported here and the wizard's apply button stays
+            // disabled, so the wizard cannot go on with a missing or partial package.
+            if (e.Error != null)
+            {
+                this.progressLabel.Text = "Download failed: " + e.Error.GetBaseException().Message;
+                return;
+            }
             this.ProcessFinished?.Invoke(this, EventArgs.Empty);
         }
 
