@@ -32,7 +32,7 @@ namespace LicenseManager.Tests
         {
             var bytes = new byte[260 * paths.Length];
             for (int i = 0; i < paths.Length; i++)
-                System.Text.Encoding.ASCII.GetBytes(paths[i]).CopyTo(bytes, 260 * i);
+                System.Text.Encoding.Default.GetBytes(paths[i]).CopyTo(bytes, 260 * i);
             return bytes;
         }
 
@@ -118,6 +118,23 @@ namespace LicenseManager.Tests
 
             Assert.Equal(new[] { "/C42.zip" }, requested);
             AssertCopiedAndSaved();
+        }
+
+        [Fact]
+        public void DefaultsInAFolderWithANonAsciiNameAreReadAndSavedAgain()
+        {
+            string tools = Path.Combine(WorkDir, "Werkzeuge-ü", "tools.inv");
+            Directory.CreateDirectory(Path.GetDirectoryName(tools));
+            File.WriteAllText(tools, "");
+            File.WriteAllBytes(_setupFile, Records(tools, "", ""));
+
+            using (var page = new SetDefaultPage(new SuppWizardHelper()))
+            {
+                Assert.Equal(tools, Field<TextBox>(page, "textBoxToolInv").Text);
+                page.OnApply();
+            }
+
+            Assert.Equal(Records(tools, "", ""), File.ReadAllBytes(_setupFile));
         }
 
         [Fact]

@@ -121,7 +121,7 @@ namespace LicenseManager.SuppDownload
             }
         }
         /// <summary>
-        /// The setup file holds three fixed 260-byte ASCII records in this order: tool inventory,
+        /// The setup file holds three fixed 260-byte ANSI records in this order: tool inventory,
         /// machine, material. Each record is cut at its first NUL and trimmed, and it is kept only
         /// if it names an existing file. For example, "C:\a.mac" followed by 252 zero bytes yields
         /// "C:\a.mac".
@@ -133,15 +133,15 @@ namespace LicenseManager.SuppDownload
             using (Stream inputStream = File.OpenRead(_setupFilePath))
             {
                 inputStream.Read(buffer, 0, buffer.Length);
-                string defaultValue = System.Text.Encoding.ASCII.GetString(buffer).Split('\0')[0].Trim();
+                string defaultValue = System.Text.Encoding.Default.GetString(buffer).Split('\0')[0].Trim();
                 this.textBoxToolInv.Text = (File.Exists(defaultValue) ? defaultValue : string.Empty);
 
                 inputStream.Read(buffer, 0, buffer.Length);
-                defaultValue = System.Text.Encoding.ASCII.GetString(buffer).Split('\0')[0].Trim();
+                defaultValue = System.Text.Encoding.Default.GetString(buffer).Split('\0')[0].Trim();
                 this.textBoxMachine.Text = (File.Exists(defaultValue) ? defaultValue : string.Empty);
 
                 inputStream.Read(buffer, 0, buffer.Length);
-                defaultValue = System.Text.Encoding.ASCII.GetString(buffer).Split('\0')[0].Trim();
+                defaultValue = System.Text.Encoding.Default.GetString(buffer).Split('\0')[0].Trim();
                 this.textBoxMaterial.Text = (File.Exists(defaultValue) ? defaultValue : string.Empty);
             }
         }
@@ -160,7 +160,7 @@ namespace LicenseManager.SuppDownload
 
             using (Stream outputStream = File.Open(_setupFilePath, FileMode.Create))
             {
-                var inputBuffer = System.Text.Encoding.ASCII.GetBytes(this.textBoxToolInv.Text);
+                var inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxToolInv.Text);
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 // An empty text box writes 260 zero bytes, which read back as an empty value.
                 if (inputBuffer.Length < buffer.Length)
@@ -168,14 +168,14 @@ namespace LicenseManager.SuppDownload
                     outputStream.Write(buffer, 0, buffer.Length - inputBuffer.Length);
                 }
 
-                inputBuffer = System.Text.Encoding.ASCII.GetBytes(this.textBoxMachine.Text);
+                inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxMachine.Text);
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 if (inputBuffer.Length < buffer.Length)
                 {
                     outputStream.Write(buffer, 0, buffer.Length - inputBuffer.Length);
                 }
 
-                inputBuffer = System.Text.Encoding.ASCII.GetBytes(this.textBoxMaterial.Text);
+                inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxMaterial.Text);
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 if (inputBuffer.Length < buffer.Length)
                 {
