@@ -161,6 +161,9 @@ namespace LicenseManager.SuppDownload
             using (Stream outputStream = File.Open(_setupFilePath, FileMode.Create))
             {
                 var inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxToolInv.Text);
+                // A path that does not fit its record with a closing NUL is written empty, so the
+                // later records keep their places.
+                if (inputBuffer.Length >= buffer.Length) inputBuffer = new byte[0];
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 // An empty text box writes 260 zero bytes, which read back as an empty value.
                 if (inputBuffer.Length < buffer.Length)
@@ -169,6 +172,7 @@ namespace LicenseManager.SuppDownload
                 }
 
                 inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxMachine.Text);
+                if (inputBuffer.Length >= buffer.Length) inputBuffer = new byte[0];
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 if (inputBuffer.Length < buffer.Length)
                 {
@@ -176,6 +180,7 @@ namespace LicenseManager.SuppDownload
                 }
 
                 inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxMaterial.Text);
+                if (inputBuffer.Length >= buffer.Length) inputBuffer = new byte[0];
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 if (inputBuffer.Length < buffer.Length)
                 {
