@@ -185,14 +185,19 @@ namespace LicenseManager.RehostDlg
                             Filter = "XML Files (*.xml)|*.xml",
                             FileName = keyid + "-h2h.xml"
                         };
-                        // If the save dialog is cancelled, the h2h content is not kept anywhere,
-                        // and the dialog still closes below.
+                        // The key has already left this PC, so the h2h content is kept even if the
+                        // save dialog is cancelled: it is then saved under the suggested name in the
+                        // working folder, and the message says where.
                         if (saveDlg.ShowDialog() == DialogResult.OK)
                         {
                             path2H2HFile = saveDlg.FileName;
-                            System.IO.File.WriteAllText(path2H2HFile, obj.ToString());
-                            MessageBox.Show(path2H2HFile + " was successfully saved.\nCopy the h2h file to DESTINATION PC and follow step 3.");
                         }
+                        else
+                        {
+                            path2H2HFile = System.IO.Path.Combine(Environment.CurrentDirectory, keyid + "-h2h.xml");
+                        }
+                        System.IO.File.WriteAllText(path2H2HFile, obj.ToString());
+                        MessageBox.Show(path2H2HFile + " was successfully saved.\nCopy the h2h file to DESTINATION PC and follow step 3.");
                     }else{
                         MessageBox.Show("Transfer key failed." + transferResult.Error);
                     }
