@@ -179,7 +179,7 @@ namespace LicenseManager.RehostDlg
                         object obj = "";
                         ((Dictionary<string, object>)transferResult.Output).TryGetValue("h2h", out obj);
                         string path2H2HFile = string.Empty;
-                        var saveDlg = new SaveFileDialog()
+                        using var saveDlg = new SaveFileDialog()
                         {
                             Title = " Save H2H File:",
                             Filter = "XML Files (*.xml)|*.xml",
