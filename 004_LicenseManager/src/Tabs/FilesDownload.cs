@@ -62,7 +62,7 @@ namespace LicenseManager.Tabs
             }
             if (this.radioOnline.Checked)
             {
-                var formSuppWizard = new SuppDownload.SuppWizard
+                using var formSuppWizard = new SuppDownload.SuppWizard
                 {
                     Mode = SuppWizardMode.DownloadForCurrentLicense,
                     CustomerId = customerId
@@ -80,7 +80,7 @@ namespace LicenseManager.Tabs
                     MessageBox.Show("Cannot find the machine/drivers in selected USB drive or disk.");
                     return;
                 }
-                var formSuppWizard = new SuppDownload.SuppWizard {
+                using var formSuppWizard = new SuppDownload.SuppWizard {
                     Mode = SuppWizardMode.ImportPackup,
                     PackupPath = packageToImport
                 };
@@ -104,7 +104,7 @@ namespace LicenseManager.Tabs
             }
 
             string path2Save = string.Empty;
-            var saveDlg = new SaveFileDialog
+            using var saveDlg = new SaveFileDialog
             {
                 Title = "Save",
                 Filter = "Packup(*.zip)|*.zip||",
@@ -116,7 +116,7 @@ namespace LicenseManager.Tabs
             if (saveDlg.ShowDialog() == DialogResult.OK)
             {
                 path2Save = saveDlg.FileName;
-                var formSuppWizard = new SuppDownload.SuppWizard {
+                using var formSuppWizard = new SuppDownload.SuppWizard {
                     Mode = SuppWizardMode.DownloadForProductKey,
                     ProductKey = productKey, 
                     PackupPath = path2Save 
@@ -135,7 +135,7 @@ namespace LicenseManager.Tabs
             try
             {
 
-                var pkgDlg = new OpenFileDialog()
+                using var pkgDlg = new OpenFileDialog()
                 {
                     InitialDirectory = Environment.CurrentDirectory,
                     FileName = "*.zip",
@@ -171,7 +171,7 @@ namespace LicenseManager.Tabs
                 MessageBox.Show("Cannot find the packup file to import.");
                 return;
             }
-            var formSuppWizard = new SuppDownload.SuppWizard {
+            using var formSuppWizard = new SuppDownload.SuppWizard {
                 Mode = SuppWizardMode.ImportPackup,
                 PackupPath = fileName 
             };
