@@ -18,7 +18,7 @@ namespace LicenseManager.Tabs
 
         private void linkLableRun_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            DiagnosticsDlg dlg = new DiagnosticsDlg();
+            using DiagnosticsDlg dlg = new DiagnosticsDlg();
             // This call is modal and blocks the tab until the diagnostics dialog closes.
             dlg.ShowDialog();
         }
