@@ -52,8 +52,8 @@ namespace LicenseManager
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The periodic refresh stops here and is not restarted, so the grid keeps showing
-            // results from before the fix.
+            // The periodic refresh pauses while the fixes run and starts again after them, so
+            // the next refresh shows the results after the fix.
             timer.Stop();
             for (int i = 0; i < this.DiagnosticsPoints.Count; i++)
             {
@@ -78,6 +78,7 @@ namespace LicenseManager
                     }
                 }
             }
+            timer.Start();
         }
 
         private void DiagnosticsDlg_Load(object sender, EventArgs e)
