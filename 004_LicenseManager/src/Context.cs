@@ -37,9 +37,7 @@ namespace LicenseManager
                 var config = ConfigurationManager.OpenMappedExeConfiguration(exeConfigurationFileMap, ConfigurationUserLevel.None);
                 if (config != null)
                 {
-                    // The indexer returns null for an absent key, so the config file must already
-                    // contain a useNetworkLicense entry for this assignment to succeed.
-                    config.AppSettings.Settings["useNetworkLicense"].Value = _useNetworkLicense.ToString();
+                    SetAppSetting(config, "useNetworkLicense", _useNetworkLicense.ToString());
                     config.Save(System.Configuration.ConfigurationSaveMode.Modified);
                 }
             }
@@ -55,8 +53,7 @@ namespace LicenseManager
                 var config = ConfigurationManager.OpenMappedExeConfiguration(exeConfigurationFileMap, ConfigurationUserLevel.None);
                 if (config != null)
                 {
-                    // As above, the file must already hold a networkLicenseHost entry.
-                    config.AppSettings.Settings["networkLicenseHost"].Value = _networkLicenseHost;
+                    SetAppSetting(config, "networkLicenseHost", _networkLicenseHost);
                     config.Save(System.Configuration.ConfigurationSaveMode.Modified);
                 }
             }
@@ -76,8 +73,7 @@ namespace LicenseManager
                     var config = ConfigurationManager.OpenMappedExeConfiguration(exeConfigurationFileMap, ConfigurationUserLevel.None);
                     if (config != null)
                     {
-                        // The file must already hold a checkoutDays entry.
-                        config.AppSettings.Settings["checkoutDays"].Value = _checkoutDays.ToString();
+                        SetAppSetting(config, "checkoutDays", _checkoutDays.ToString());
                         config.Save(System.Configuration.ConfigurationSaveMode.Modified);
                     }
                 }
@@ -146,6 +142,23 @@ namespace LicenseManager
             // The default applies only when the key is absent. A key present with an empty value
             // returns the empty string.
             return element != null ? element.Value : defaultValue;
+        }
+
+        /// <summary>
+        /// Set app setting value, adding the key when the config file lacks it, as Initialize
+        /// treats every key as optional.
+        /// </summary>
+        private static void SetAppSetting(Configuration cfg, string key, string value)
+        {
+            var element = cfg.AppSettings.Settings[key];
+            if (element != null)
+            {
+                element.Value = value;
+            }
+            else
+            {
+                cfg.AppSettings.Settings.Add(key, value);
+            }
         }
 
         /// <summary>
