@@ -39,11 +39,11 @@ namespace LicenseManager
             }
 
             RegistryKey machineKey = Registry.LocalMachine;
-            RegistryKey myKey = machineKey.OpenSubKey(registry_key);
+            using RegistryKey myKey = machineKey.OpenSubKey(registry_key);
             string[] subKeyNames = myKey.GetSubKeyNames();
             foreach (var item in subKeyNames)
             {
-                var subkey = myKey.OpenSubKey(item);
+                using var subkey = myKey.OpenSubKey(item);
                 if (subkey != null)
                 {
                     string[] valueNames = subkey.GetValueNames();
