@@ -62,6 +62,7 @@ namespace LicenseManager.SuppDownload
                         if (_cancelTokenSource.IsCancellationRequested)
                         {
                             _cancelTokenSource.Dispose();
+                            e.Cancel = true;
                             return;
                         }
 
@@ -78,11 +79,12 @@ namespace LicenseManager.SuppDownload
                             // byte total instead.
                             worker.ReportProgress(0);
 
-                            // A cancel stops the copy after the current chunk, and the bytes
-                            // written so far stay in the file at PackupPath.
+                            // A cancel stops the copy after the current chunk; the file at
+                            // PackupPath is deleted once the worker has completed.
                             if (_cancelTokenSource.IsCancellationRequested)
                             {
                                 _cancelTokenSource.Dispose();
+                                e.Cancel = true;
                                 return;
                             }
                         }
@@ -104,9 +106,15 @@ namespace LicenseManager.SuppDownload
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             _cancelTokenSource.Dispose();
-            // BackgroundWorker raises RunWorkerCompleted whether DoWork finished, returned early
-            // or threw. A failed download is reported here and the wizard's apply button stays
-            // disabled, so the wizard cannot go on with a missing or partial package.
+            // BackgroundWorker raises RunWorkerCompleted whether DoWork finished, was cancelled
+            // or threw. A cancelled download's partial file is deleted and a failed download is
+            // reported here; either way the wizard's apply button stays disabled, so the wizard
+            // cannot go on with a missing or partial package.
+            if (e.Cancelled)
+            {
+                System.IO.File.Delete(_helper.PackupPath);
+                return;
+            }
             if (e.Error != null)
             {
                 this.progressLabel.Text = "Download failed: " + e.Error.GetBaseException().Message;
