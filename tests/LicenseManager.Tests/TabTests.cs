@@ -74,6 +74,14 @@ namespace LicenseManager.Tests
         }
 
         [Fact]
+        public void MachineDriverTabListsTheDrivesToImportFrom()
+        {
+            var tab = Shown(new FilesDownload());
+
+            Assert.Equal(Environment.GetLogicalDrives().Select(d => d.TrimEnd('\\')), Field<ComboBox>(tab, "comboBoxDrive").Items.Cast<string>());
+        }
+
+        [Fact]
         public void NetworkClientApplyWithoutNetworkWritesLocalLicenseIniAndConfig()
         {
             string root = MakeRoot();
