@@ -32,7 +32,7 @@ namespace LicenseManager.Tests
         {
             var bytes = new byte[260 * paths.Length];
             for (int i = 0; i < paths.Length; i++)
-                System.Text.Encoding.ASCII.GetBytes(paths[i]).CopyTo(bytes, 260 * i);
+                System.Text.Encoding.Default.GetBytes(paths[i]).CopyTo(bytes, 260 * i);
             return bytes;
         }
 
@@ -118,6 +118,44 @@ namespace LicenseManager.Tests
 
             Assert.Equal(new[] { "/C42.zip" }, requested);
             AssertCopiedAndSaved();
+        }
+
+        [Fact]
+        public void DefaultsInAFolderWithANonAsciiNameAreReadAndSavedAgain()
+        {
+            string tools = Path.Combine(WorkDir, "Werkzeuge-ü", "tools.inv");
+            Directory.CreateDirectory(Path.GetDirectoryName(tools));
+            File.WriteAllText(tools, "");
+            File.WriteAllBytes(_setupFile, Records(tools, "", ""));
+
+            using (var page = new SetDefaultPage(new SuppWizardHelper()))
+            {
+                Assert.Equal(tools, Field<TextBox>(page, "textBoxToolInv").Text);
+                page.OnApply();
+            }
+
+            Assert.Equal(Records(tools, "", ""), File.ReadAllBytes(_setupFile));
+        }
+
+        [Fact]
+        public void FailedDownloadIsReportedAndTheWizardCannotGoOn()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            // Nothing listens on the port once it is stopped, so the connection is refused.
+            SetAppSetting("downloadByCustomerIdFormat", $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/{{customer_id}}.zip");
+            port.Stop();
+            var wizard = new SuppWizard { Mode = SuppWizardMode.DownloadForCurrentLicense, CustomerId = "C42" };
+
+            wizard.Show();
+            var label = Field<Label>(Field<Panel>(wizard, "wizardPanel").Controls[0], "progressLabel");
+            var apply = Field<Button>(wizard, "applyButton");
+            DateTime deadline = DateTime.Now.AddSeconds(10);
+            while (!apply.Enabled && !label.Text.StartsWith("Download failed: ") && DateTime.Now < deadline)
+                Application.DoEvents();
+
+            Assert.StartsWith("Download failed: ", label.Text);
+            Assert.False(apply.Enabled);
         }
 
         [Fact]
