@@ -163,7 +163,10 @@ namespace LicenseManager.SuppDownload
                 var inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxToolInv.Text);
                 // A path that does not fit its record with a closing NUL is written empty, so the
                 // later records keep their places.
-                if (inputBuffer.Length >= buffer.Length) inputBuffer = new byte[0];
+                if (inputBuffer.Length >= buffer.Length)
+                {
+                    inputBuffer = new byte[0];
+                }
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 // An empty text box writes 260 zero bytes, which read back as an empty value.
                 if (inputBuffer.Length < buffer.Length)
@@ -172,7 +175,10 @@ namespace LicenseManager.SuppDownload
                 }
 
                 inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxMachine.Text);
-                if (inputBuffer.Length >= buffer.Length) inputBuffer = new byte[0];
+                if (inputBuffer.Length >= buffer.Length)
+                {
+                    inputBuffer = new byte[0];
+                }
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 if (inputBuffer.Length < buffer.Length)
                 {
@@ -180,7 +186,10 @@ namespace LicenseManager.SuppDownload
                 }
 
                 inputBuffer = System.Text.Encoding.Default.GetBytes(this.textBoxMaterial.Text);
-                if (inputBuffer.Length >= buffer.Length) inputBuffer = new byte[0];
+                if (inputBuffer.Length >= buffer.Length)
+                {
+                    inputBuffer = new byte[0];
+                }
                 outputStream.Write(inputBuffer, 0, inputBuffer.Length);
                 if (inputBuffer.Length < buffer.Length)
                 {
