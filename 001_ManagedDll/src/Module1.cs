@@ -16,20 +16,13 @@ internal class Module1 {
     }
 
     internal static unsafe int GetLayerLineType(sbyte* inFileName, char** pStrLayers, char** pStrLineTypes) {
-        int result;
-        bool mbRet;
         using (ManagedDll.CadNetCppHelper helper = new ManagedDll.CadNetCppHelper()) {
-            int ret = helper.GetLayerLineType(inFileName, pStrLayers, pStrLineTypes) == 0 ? 0 : 1;
-            mbRet = ret != 0;
-            result = mbRet ? 1 : 0;
+            return helper.GetLayerLineType(inFileName, pStrLayers, pStrLineTypes) == 0 ? 0 : 1;
         }
-        return result;
     }
 
     internal static unsafe int ImportDxfDwg(sbyte* inFileName, char** pstrPatterns, char** pStrDimensions) {
-        int ret = ManagedDll.CadNetCppHelper.Instance().ImportDxfDwg(inFileName, pstrPatterns, pStrDimensions) == 0 ? 0 : 1;
-        bool mbRet = ret != 0;
-        return mbRet ? 1 : 0;
+        return ManagedDll.CadNetCppHelper.Instance().ImportDxfDwg(inFileName, pstrPatterns, pStrDimensions) == 0 ? 0 : 1;
     }
 
     internal static unsafe int GetSplineList(char** pStrPatCollList) {
@@ -41,23 +34,15 @@ internal class Module1 {
     }
 
     internal static unsafe int ExportDxfDwgA(sbyte* strPatterns, sbyte* strDims, sbyte* outFileName, sbyte* type, sbyte* version) {
-        int result;
-        bool bret;
         using (ManagedDll.CadNetCppHelper helper = new ManagedDll.CadNetCppHelper()) {
-            bret = helper.ExportDxfDwgA(strPatterns, strDims, outFileName, type, version);
-            result = !bret ? 0 : 1;
+            return helper.ExportDxfDwgA(strPatterns, strDims, outFileName, type, version) ? 1 : 0;
         }
-        return result;
     }
 
     internal static unsafe int ExportDxfDwg(sbyte* strPatterns, sbyte* outFileName, sbyte* type, sbyte* version) {
-        int result;
-        bool bret;
         using (ManagedDll.CadNetCppHelper helper = new ManagedDll.CadNetCppHelper()) {
-            bret = helper.ExportDxfDwg(strPatterns, outFileName, type, version);
-            result = !bret ? 0 : 1;
+            return helper.ExportDxfDwg(strPatterns, outFileName, type, version) ? 1 : 0;
         }
-        return result;
     }
 
     internal static void SetIsStoreSplineAlone(bool b) {
