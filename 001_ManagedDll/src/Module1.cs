@@ -79,10 +79,9 @@ namespace ManagedDll {
         }
 
         public unsafe int ConvertDWGDXF(sbyte* inFileName, sbyte* outFileName, sbyte* errStr) {
-            string inFile, outFile, error = null;
-            inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            outFile = Marshal.PtrToStringAnsi((IntPtr)outFileName);
-            bool ret = this.cs.ConvertDwgDxf(inFile, outFile, out error);
+            string inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
+            string outFile = Marshal.PtrToStringAnsi((IntPtr)outFileName);
+            bool ret = this.cs.ConvertDwgDxf(inFile, outFile, out string error);
             IntPtr errorPtr = Marshal.StringToCoTaskMemAnsi(error);
             sbyte* source = (sbyte*)errorPtr.ToPointer();
             if (errStr != null) {
@@ -100,9 +99,8 @@ namespace ManagedDll {
         }
 
         public unsafe int LoadFile(sbyte* inFileName, sbyte* errStr) {
-            string inFile, error = null;
-            inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            bool ret = this.cs.LoadFile(inFile, out error);
+            string inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
+            bool ret = this.cs.LoadFile(inFile, out string error);
             IntPtr errorPtr = Marshal.StringToCoTaskMemAnsi(error);
             sbyte* source = (sbyte*)errorPtr.ToPointer();
             if (errStr != null) {
@@ -124,10 +122,8 @@ namespace ManagedDll {
         }
 
         public unsafe int GetLayerLineType(sbyte* inFileName, char** pStrLayers, char** pStrLineTypes) {
-            string inFile, layers, lineTypes = null;
-            layers = null;
-            inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            bool ret = this.cs.GetLayerLineType(out layers, out lineTypes, inFile);
+            string inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
+            bool ret = this.cs.GetLayerLineType(out string layers, out string lineTypes, inFile);
             IntPtr layersPtr = Marshal.StringToCoTaskMemUni(layers);
             char* layersChars = (char*)layersPtr.ToPointer();
             if (layersChars != null) {
@@ -144,10 +140,8 @@ namespace ManagedDll {
         }
 
         public unsafe int ImportDxfDwg(sbyte* inFileName, char** pstrPatterns, char** pStrDimensions) {
-            string inFile, patterns, dimensions = null;
-            patterns = null;
-            inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
-            bool ret = this.cs.GetPatternsAndDims(out patterns, out dimensions, inFile);
+            string inFile = Marshal.PtrToStringAnsi((IntPtr)inFileName);
+            bool ret = this.cs.GetPatternsAndDims(out string patterns, out string dimensions, inFile);
             IntPtr patternsPtr = Marshal.StringToCoTaskMemUni(patterns);
             char* patternsChars = (char*)patternsPtr.ToPointer();
             if (patternsChars != null) {
@@ -164,8 +158,7 @@ namespace ManagedDll {
         }
 
         public unsafe int GetSplineList(char** pPatCollList) {
-            string splines = null;
-            bool ret = this.cs.GetSplineList(out splines);
+            bool ret = this.cs.GetSplineList(out string splines);
             IntPtr splinesPtr = Marshal.StringToCoTaskMemUni(splines);
             char* splinesChars = (char*)splinesPtr.ToPointer();
             if (splinesChars != null) {
@@ -182,21 +175,19 @@ namespace ManagedDll {
         }
 
         public unsafe bool ExportDxfDwgA(sbyte* strPatterns, sbyte* strDimensions, sbyte* outputName, sbyte* type, sbyte* version) {
-            string fileVersion, fileType, outputFile, dimensions;
             string patterns = Marshal.PtrToStringAnsi((IntPtr)strPatterns);
-            dimensions = Marshal.PtrToStringAnsi((IntPtr)strDimensions);
-            outputFile = Marshal.PtrToStringAnsi((IntPtr)outputName);
-            fileType = Marshal.PtrToStringAnsi((IntPtr)type);
-            fileVersion = Marshal.PtrToStringAnsi((IntPtr)version);
+            string dimensions = Marshal.PtrToStringAnsi((IntPtr)strDimensions);
+            string outputFile = Marshal.PtrToStringAnsi((IntPtr)outputName);
+            string fileType = Marshal.PtrToStringAnsi((IntPtr)type);
+            string fileVersion = Marshal.PtrToStringAnsi((IntPtr)version);
             return this.cs.ExportDxfDwgA(patterns, dimensions, outputFile, fileType, fileVersion);
         }
 
         public unsafe bool ExportDxfDwg(sbyte* strPatterns, sbyte* outputName, sbyte* type, sbyte* version) {
-            string fileVersion, fileType, outputFile;
             string patterns = Marshal.PtrToStringAnsi((IntPtr)strPatterns);
-            outputFile = Marshal.PtrToStringAnsi((IntPtr)outputName);
-            fileType = Marshal.PtrToStringAnsi((IntPtr)type);
-            fileVersion = Marshal.PtrToStringAnsi((IntPtr)version);
+            string outputFile = Marshal.PtrToStringAnsi((IntPtr)outputName);
+            string fileType = Marshal.PtrToStringAnsi((IntPtr)type);
+            string fileVersion = Marshal.PtrToStringAnsi((IntPtr)version);
             return this.cs.ExportDxfDwg(patterns, outputFile, fileType, fileVersion);
         }
 
