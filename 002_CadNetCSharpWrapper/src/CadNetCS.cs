@@ -316,7 +316,7 @@ namespace CadNetCSharpWrapper
 
         public void SetIsStoreSplineAlone(bool b)
         {
-            EntityExporter.isStorplineAlone = b;
+            EntityExporter.isStoreSplineAlone = b;
         }
 
         public void ClearSplineList()
@@ -635,7 +635,7 @@ namespace CadNetCSharpWrapper
             public static string g_layerName;
             public static int g_count = 0;
             public static bool isProcessSpline = false;
-            public static bool isStorplineAlone = false;
+            public static bool isStoreSplineAlone = false;
 
             public static List<PatternCollection> spPatCollList = new List<PatternCollection>();
             public static PatternCollection spPatColl = new PatternCollection();
@@ -652,12 +652,12 @@ namespace CadNetCSharpWrapper
                     CADMatrix matRot = new CADMatrix(Axes.Z, insert.Angle);
                     CADMatrix matScale = new CADMatrix();
                     matScale = matScale.Scale(insert.Scale);
-                    CADMatrix matTramsform = new CADMatrix();
-                    matTramsform = matTramsform.Translate(insert.Point);
+                    CADMatrix matTransform = new CADMatrix();
+                    matTransform = matTransform.Translate(insert.Point);
                     // Order is scale, then rotate, then translate. Scaling after rotating would
                     // skew a non-uniformly scaled block.
                     trMatrix = CADMatrix.MatXMat(matScale, matRot);
-                    trMatrix = CADMatrix.MatXMat(trMatrix, matTramsform);
+                    trMatrix = CADMatrix.MatXMat(trMatrix, matTransform);
 
                 }
                 return trMatrix;
@@ -848,7 +848,7 @@ namespace CadNetCSharpWrapper
                 // Spline segments are diverted to the separate spline collection only when the
                 // caller asked for splines to be kept apart and a spline is being processed at
                 // that moment. Otherwise they join the normal lines.
-                if (isProcessSpline && isStorplineAlone)
+                if (isProcessSpline && isStoreSplineAlone)
                 {
                     spPatColl.lines.Add(patLine);
                 }
@@ -1581,7 +1581,7 @@ namespace CadNetCSharpWrapper
                     }
                     else
                     {
-                        CADArc arc = MathUtil.ArcFromBuldge(pt1, pt2, bulge);
+                        CADArc arc = MathUtil.ArcFromBulge(pt1, pt2, bulge);
                         // If the bulge produces a degenerate arc of zero radius, a straight line
                         // is written instead.
                         if (MathUtil.IsZero(arc.Radius))

@@ -32,7 +32,7 @@ namespace CadNetCSharpWrapper
         /// its included angle: counter-clockwise from p1 for a positive bulge, clockwise for a
         /// negative one. Angles are in degrees. The radius is 0 where no arc can be built.
         /// </summary>
-        public static CADArc ArcFromBuldge(DPoint p1, DPoint p2, double bulge)
+        public static CADArc ArcFromBulge(DPoint p1, DPoint p2, double bulge)
         {
             CADArc arc = new CADArc();
             DPoint chord = p2.Offset(p1, false);

@@ -14,7 +14,7 @@ namespace CadNetCSharpWrapper.Tests
         public CadNetCSTests()
         {
             Directory.CreateDirectory(outDir);
-            EntityExporter.isStorplineAlone = false;
+            EntityExporter.isStoreSplineAlone = false;
         }
 
         public void Dispose()
