@@ -65,9 +65,9 @@ namespace CadNetCSharpWrapper
             bool result = false;
             strErr = "";
 
-            string outFile = Path.GetExtension(outFileName);
-            string inFile = Path.GetExtension(inFileName);
-            if (outFile.ToUpper().CompareTo(inFileName.ToUpper()) == 0)
+            string outExtension = Path.GetExtension(outFileName);
+            string inExtension = Path.GetExtension(inFileName);
+            if (outExtension.ToUpper().CompareTo(inFileName.ToUpper()) == 0)
             {
                 try
                 {
@@ -99,7 +99,7 @@ namespace CadNetCSharpWrapper
             {
                 // A .DWG extension, in any case, selects the DWG writer. Every other extension
                 // gets DXF.
-                if (0 == string.Compare(".DWG", outFile.ToUpper()))
+                if (0 == string.Compare(".DWG", outExtension.ToUpper()))
                 {
                     // The DWG export library is set up before each save.
                     CADExportFrame.InitLibrary();
@@ -314,9 +314,9 @@ namespace CadNetCSharpWrapper
 
         }
 
-        public void SetIsStoreSplineAlone(bool b)
+        public void SetIsStoreSplineAlone(bool isStoreSplineAlone)
         {
-            EntityExporter.isStoreSplineAlone = b;
+            EntityExporter.isStoreSplineAlone = isStoreSplineAlone;
         }
 
         public void ClearSplineList()
@@ -394,7 +394,7 @@ namespace CadNetCSharpWrapper
             EntityExporter.isProcessSpline = false;
             EntityExporter.spPatCollList = new List<PatternCollection>();
             EntityExporter.spPatColl = new PatternCollection();
-            EntityExporter.g_count = 0;
+            EntityExporter.g_insertDepth = 0;
 
             try
             {
@@ -623,9 +623,9 @@ namespace CadNetCSharpWrapper
                 return jsonStr;
             }
 
-            public static DimensionCollection fromJsonString(string strPatterns)
+            public static DimensionCollection fromJsonString(string strDims)
             {
-                DimensionCollection dimColl = JsonFormatter.DeserializeObject<DimensionCollection>(strPatterns);
+                DimensionCollection dimColl = JsonFormatter.DeserializeObject<DimensionCollection>(strDims);
                 return dimColl;
             }
         }
@@ -633,7 +633,7 @@ namespace CadNetCSharpWrapper
        public class EntityExporter
         {
             public static string g_layerName;
-            public static int g_count = 0;
+            public static int g_insertDepth = 0;
             public static bool isProcessSpline = false;
             public static bool isStoreSplineAlone = false;
 
@@ -823,7 +823,7 @@ namespace CadNetCSharpWrapper
                 if (MathUtil.IsZero(dx) && MathUtil.IsZero(dy)) return true;
                 string strLayername ="";
                 // Inside an insert, the outermost insert's layer replaces the line's own layer.
-                if (g_count >= 1)
+                if (g_insertDepth >= 1)
                 {    
                     strLayername = g_layerName;
                 }
@@ -1018,9 +1018,9 @@ namespace CadNetCSharpWrapper
                 patCircle.radius = radius;
 
                 string layerName = cadCircle.Layer.Name;
-                // Inside a block insert (g_count ≥ 1), circles take the layer name of the
+                // Inside a block insert (g_insertDepth ≥ 1), circles take the layer name of the
                 // outermost insert instead of their own.
-                if (g_count >= 1)
+                if (g_insertDepth >= 1)
                 {               
                     layerName = g_layerName;
                 }
@@ -1280,13 +1280,12 @@ namespace CadNetCSharpWrapper
                 // can test the total scale for uniformity.
                 DPoint scale = insert.Scale;
                 scale.Scale(trScale);
-                // g_count is the current insert nesting depth. Only the outermost insert (depth 1)
-                // sets g_layerName and g_Entity. Lines and circles at any depth below it report
-                // that layer. Decrementing after the loop keeps the count balanced for the next
-                // sibling. An exception partway through leaves it raised until GetPatternsAndDims
-                // resets it for the next file.
-                g_count++;
-                if (g_count == 1)
+                // Only the outermost insert (depth 1) sets g_layerName and g_Entity. Lines and
+                // circles at any depth below it report that layer. Decrementing after the loop
+                // keeps the depth balanced for the next sibling. An exception partway through
+                // leaves it raised until GetPatternsAndDims resets it for the next file.
+                g_insertDepth++;
+                if (g_insertDepth == 1)
                 {
                     
                     g_layerName = insert.Layer.Name;
@@ -1306,8 +1305,8 @@ namespace CadNetCSharpWrapper
                     Export(insert.Block.Entities[i], ref patColl, ref dimColl, mat, scale);
                 }
 
-                g_count--;
-                if(g_count == 0)
+                g_insertDepth--;
+                if(g_insertDepth == 0)
                 {
                     
                     g_Entity = null;
@@ -1651,9 +1650,9 @@ namespace CadNetCSharpWrapper
                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<PatternCollection>));
                 serializer.WriteObject(stream, patCollList);
 
-                byte[] datas = stream.ToArray();
+                byte[] bytes = stream.ToArray();
                 stream.Close();
-                return Encoding.UTF8.GetString(datas, 0, datas.Length);
+                return Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             }
 
         }

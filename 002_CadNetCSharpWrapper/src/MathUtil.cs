@@ -44,10 +44,10 @@ namespace CadNetCSharpWrapper
             double k = (1 - bulge * bulge) / (4 * bulge);
             arc.Point = new DPoint((p1.X + p2.X) / 2 - chord.Y * k, (p1.Y + p2.Y) / 2 + chord.X * k, p1.Z);
             arc.Radius = chord.Length * (1 + bulge * bulge) / (4 * Math.Abs(bulge));
-            double a1 = Angle(p1.Offset(arc.Point, false));
-            double a2 = Angle(p2.Offset(arc.Point, false));
-            arc.StartParam = bulge > 0 ? a1 : a2;
-            arc.EndParam = bulge > 0 ? a2 : a1;
+            double angle1 = Angle(p1.Offset(arc.Point, false));
+            double angle2 = Angle(p2.Offset(arc.Point, false));
+            arc.StartParam = bulge > 0 ? angle1 : angle2;
+            arc.EndParam = bulge > 0 ? angle2 : angle1;
             return arc;
         }
     }
