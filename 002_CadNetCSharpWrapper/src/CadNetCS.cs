@@ -203,8 +203,7 @@ namespace CadNetCSharpWrapper
 
             public static string toJsonString(LayerList ll)
             {
-                string jsonStr = JsonFormatter.SerializeObject(ll);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(ll);
             }
         }
 
@@ -215,8 +214,7 @@ namespace CadNetCSharpWrapper
 
             public static string toJsonString(LineTypeList ltl)
             {
-                string jsonStr = JsonFormatter.SerializeObject(ltl);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(ltl);
             }
         }
 
@@ -619,14 +617,12 @@ namespace CadNetCSharpWrapper
             public List<Dimension> dimList = new List<Dimension>();
             public static string toJsonString(DimensionCollection dimColl)
             {
-                string jsonStr = JsonFormatter.SerializeObject(dimColl);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(dimColl);
             }
 
             public static DimensionCollection fromJsonString(string strDims)
             {
-                DimensionCollection dimColl = JsonFormatter.DeserializeObject<DimensionCollection>(strDims);
-                return dimColl;
+                return JsonFormatter.DeserializeObject<DimensionCollection>(strDims);
             }
         }
 
@@ -805,9 +801,8 @@ namespace CadNetCSharpWrapper
 
                 if (!trMatrix.Equals(CADMatrix.Identity))
                 {
-                    CADMatrix matTr = trMatrix;
-                    ptStart = matTr.PtXMat(ptStart);
-                    ptEnd = matTr.PtXMat(ptEnd);
+                    ptStart = trMatrix.PtXMat(ptStart);
+                    ptEnd = trMatrix.PtXMat(ptEnd);
                 }
 
                 patLine.origin = new DPoint2d(ptStart.X, ptStart.Y);
@@ -842,8 +837,7 @@ namespace CadNetCSharpWrapper
                 }
 
                
-                string ltName = cadLine.LineType.Name;
-                patLine.lineTypeName = ltName;
+                patLine.lineTypeName = cadLine.LineType.Name;
                 patLine.colorName = cadLine.Color.ToKnownColor().ToString();
                 // Spline segments are diverted to the separate spline collection only when the
                 // caller asked for splines to be kept apart and a spline is being processed at
@@ -892,11 +886,9 @@ namespace CadNetCSharpWrapper
                     // as an ellipse with ratio 1 and sent through ExportEllipse.
                     if (trScale.X == trScale.Y)
                     {
-                        CADMatrix matTr = trMatrix;
-
-                        ptOrigin = matTr.PtXMat(ptOrigin);
-                        pt1 = matTr.PtXMat(pt1);
-                        pt2 = matTr.PtXMat(pt2);
+                        ptOrigin = trMatrix.PtXMat(ptOrigin);
+                        pt1 = trMatrix.PtXMat(pt1);
+                        pt2 = trMatrix.PtXMat(pt2);
                         // The radius and angles come from the transformed points, relative to the
                         // transformed centre. This lets a scaled or rotated insert carry through
                         // to the arc.
@@ -954,10 +946,8 @@ namespace CadNetCSharpWrapper
                 }
                 patArc.moveAngle = sweepAngle;
 
-                string layerName = cArc.Layer.Name;
-                patArc.layerName = layerName;
-                string lineType = cArc.LineType.Name;
-                patArc.lineTypeName = lineType;
+                patArc.layerName = cArc.Layer.Name;
+                patArc.lineTypeName = cArc.LineType.Name;
                 patArc.colorName = cArc.Color.ToKnownColor().ToString();
 
                 patColl.arcs.Add(patArc);
@@ -987,14 +977,10 @@ namespace CadNetCSharpWrapper
                     {
 
 
-                        CADMatrix matTr = trMatrix;
+                        ptCenter = trMatrix.PtXMat(ptCenter);
+                        radialPos = trMatrix.PtXMat(radialPos);
 
-                        ptCenter = matTr.PtXMat(ptCenter);
-                        radialPos = matTr.PtXMat(radialPos);
-
-                        DPoint tmpPt1 = radialPos.Offset(ptCenter, false);
-
-                        radius = tmpPt1.Length;
+                        radius = radialPos.Offset(ptCenter, false).Length;
                     }
                     else
                     {
@@ -1026,8 +1012,7 @@ namespace CadNetCSharpWrapper
                 }
 
                 patCircle.layerName = layerName;
-                string lineType = cadCircle.LineType.Name;
-                patCircle.lineTypeName = lineType;
+                patCircle.lineTypeName = cadCircle.LineType.Name;
                 patCircle.colorName = cadCircle.Color.ToKnownColor().ToString();
 
 
@@ -1065,8 +1050,6 @@ namespace CadNetCSharpWrapper
                 CADEllipse newEllipse = new CADEllipse();
                 newEllipse.Clone(cadEllipse);
 
-                CADMatrix matTr = new CADMatrix();
-
                 string layerName = cadEllipse.Layer.Name;
                 string lineType = cadEllipse.LineType.Name;
                 DPoint ptCenter = newEllipse.Point;
@@ -1098,10 +1081,9 @@ namespace CadNetCSharpWrapper
 
                 if (!trMatrix.Equals(CADMatrix.Identity))
                 {
-                    matTr = trMatrix;
-                    ptCenter = matTr.PtXMat(ptCenter);
-                    majorPtRef = matTr.PtXMat(majorPt);
-                    minorPt = matTr.PtXMat(minorPt);
+                    ptCenter = trMatrix.PtXMat(ptCenter);
+                    majorPtRef = trMatrix.PtXMat(majorPt);
+                    minorPt = trMatrix.PtXMat(minorPt);
                     majorPt = majorPtRef.Offset(ptCenter, false);
                     rdn = MathUtil.Angle(majorPt) * (Math.PI / 180.0);
                     // After the transform, the major and minor radii are measured from the moved
@@ -1111,7 +1093,7 @@ namespace CadNetCSharpWrapper
                     majorRadius = DPoint.Distance(ptCenter, majorPtRef); ;
                     minorRadius = DPoint.Distance(ptCenter, minorPt);
                     ratio = minorRadius / majorRadius;
-                    ptEnd = matTr.PtXMat(ptEnd);
+                    ptEnd = trMatrix.PtXMat(ptEnd);
                     // The sampling below mirrors the centre's X again for a negative extrusion, so
                     // the centre is stored unmirrored.
                     newEllipse.Point = cadEllipse.Extrusion.Z < 0 ? new DPoint(-ptCenter.X, ptCenter.Y, ptCenter.Z) : ptCenter;
@@ -1159,13 +1141,11 @@ namespace CadNetCSharpWrapper
                     double angStep = 6.0;
                     while (tmpStartAng < tmpEndAng)
                     {
-                        DPoint tmpPt = GetPointAtParam(newEllipse, tmpStartAng);
-                        ptList.Add(tmpPt);
+                        ptList.Add(GetPointAtParam(newEllipse, tmpStartAng));
                         tmpStartAng += angStep;
                     }
 
-                    DPoint tmpPt1 = GetPointAtParam(newEllipse, tmpEndAng);
-                    ptList.Add(tmpPt1);
+                    ptList.Add(GetPointAtParam(newEllipse, tmpEndAng));
 
                     for (int i=1;i<ptList.Count; i++)
                     {
@@ -1272,8 +1252,7 @@ namespace CadNetCSharpWrapper
                 ref DimensionCollection dimColl, CADMatrix trMatrix, DPoint trScale)
             {
                 CADInsert insert = entity as CADInsert;
-                CADMatrix oriMat = GetTransformMatrix(insert);
-                CADMatrix mat = oriMat;
+                CADMatrix mat = GetTransformMatrix(insert);
 
 
                 // The scale is combined with the parent's scale so that nested arcs and circles
@@ -1332,10 +1311,9 @@ namespace CadNetCSharpWrapper
                         CADMatrix mat = GetTransformMatrix(mInsert, i, j, trMatrix);
                         // Each cell's matrix already includes the parent transform, so block
                         // entities are exported with it directly.
-                        CADMatrix oriMat = mat;
                         for (int ii = 0; ii < mInsert.Block.Count; ii++)
                         {
-                            Export(mInsert.Block.Entities[ii], ref patColl, ref dimColl, oriMat, scale);
+                            Export(mInsert.Block.Entities[ii], ref patColl, ref dimColl, mat, scale);
                         }
                     }
                 }
@@ -1792,14 +1770,12 @@ namespace CadNetCSharpWrapper
 
             public static string toJsonString(PatternCollection patColl)
             {
-                string jsonStr = JsonFormatter.SerializeObject(patColl);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(patColl);
             }
 
             public static PatternCollection fromJsonString(string strPatterns)
             {
-                PatternCollection patColl = JsonFormatter.DeserializeObject<PatternCollection>(strPatterns);
-                return patColl;
+                return JsonFormatter.DeserializeObject<PatternCollection>(strPatterns);
             }
 
         }
