@@ -522,7 +522,7 @@ namespace CadNetCSharpWrapper
             else
             {
                 aLayout = cadImage.Converter.LayoutByName(aLayoutName);
-            };
+            }
 
             if (aLayout == null)
                 return false;
@@ -1090,7 +1090,7 @@ namespace CadNetCSharpWrapper
                     // axis points, and the ratio is rebuilt from them. For example, a major radius
                     // of 4 and a minor of 2, both scaled by 2, give 8 and 4, so the ratio stays
                     // 0.5.
-                    majorRadius = DPoint.Distance(ptCenter, majorPtRef); ;
+                    majorRadius = DPoint.Distance(ptCenter, majorPtRef);
                     minorRadius = DPoint.Distance(ptCenter, minorPt);
                     ratio = minorRadius / majorRadius;
                     ptEnd = trMatrix.PtXMat(ptEnd);
@@ -1532,7 +1532,7 @@ namespace CadNetCSharpWrapper
                             break;
                         }
                         pt1 = v.Point;
-                        pt2 = (polyLine.Entities[0] as CADVertex).Point; ;
+                        pt2 = (polyLine.Entities[0] as CADVertex).Point;
                     }
                     else
                     {
