@@ -65,9 +65,9 @@ namespace CadNetCSharpWrapper
             bool result = false;
             strErr = "";
 
-            string outFile = Path.GetExtension(outFileName);
-            string inFile = Path.GetExtension(inFileName);
-            if (outFile.ToUpper().CompareTo(inFileName.ToUpper()) == 0)
+            string outExtension = Path.GetExtension(outFileName);
+            string inExtension = Path.GetExtension(inFileName);
+            if (outExtension.ToUpper().CompareTo(inFileName.ToUpper()) == 0)
             {
                 try
                 {
@@ -99,7 +99,7 @@ namespace CadNetCSharpWrapper
             {
                 // A .DWG extension, in any case, selects the DWG writer. Every other extension
                 // gets DXF.
-                if (0 == string.Compare(".DWG", outFile.ToUpper()))
+                if (0 == string.Compare(".DWG", outExtension.ToUpper()))
                 {
                     // The DWG export library is set up before each save.
                     CADExportFrame.InitLibrary();
@@ -203,8 +203,7 @@ namespace CadNetCSharpWrapper
 
             public static string toJsonString(LayerList ll)
             {
-                string jsonStr = JsonFormatter.SerializeObject(ll);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(ll);
             }
         }
 
@@ -215,8 +214,7 @@ namespace CadNetCSharpWrapper
 
             public static string toJsonString(LineTypeList ltl)
             {
-                string jsonStr = JsonFormatter.SerializeObject(ltl);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(ltl);
             }
         }
 
@@ -314,9 +312,9 @@ namespace CadNetCSharpWrapper
 
         }
 
-        public void SetIsStoreSplineAlone(bool b)
+        public void SetIsStoreSplineAlone(bool isStoreSplineAlone)
         {
-            EntityExporter.isStorplineAlone = b;
+            EntityExporter.isStoreSplineAlone = isStoreSplineAlone;
         }
 
         public void ClearSplineList()
@@ -394,7 +392,7 @@ namespace CadNetCSharpWrapper
             EntityExporter.isProcessSpline = false;
             EntityExporter.spPatCollList = new List<PatternCollection>();
             EntityExporter.spPatColl = new PatternCollection();
-            EntityExporter.g_count = 0;
+            EntityExporter.g_insertDepth = 0;
 
             try
             {
@@ -524,7 +522,7 @@ namespace CadNetCSharpWrapper
             else
             {
                 aLayout = cadImage.Converter.LayoutByName(aLayoutName);
-            };
+            }
 
             if (aLayout == null)
                 return false;
@@ -619,23 +617,21 @@ namespace CadNetCSharpWrapper
             public List<Dimension> dimList = new List<Dimension>();
             public static string toJsonString(DimensionCollection dimColl)
             {
-                string jsonStr = JsonFormatter.SerializeObject(dimColl);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(dimColl);
             }
 
-            public static DimensionCollection fromJsonString(string strPatterns)
+            public static DimensionCollection fromJsonString(string strDims)
             {
-                DimensionCollection dimColl = JsonFormatter.DeserializeObject<DimensionCollection>(strPatterns);
-                return dimColl;
+                return JsonFormatter.DeserializeObject<DimensionCollection>(strDims);
             }
         }
 
        public class EntityExporter
         {
             public static string g_layerName;
-            public static int g_count = 0;
+            public static int g_insertDepth = 0;
             public static bool isProcessSpline = false;
-            public static bool isStorplineAlone = false;
+            public static bool isStoreSplineAlone = false;
 
             public static List<PatternCollection> spPatCollList = new List<PatternCollection>();
             public static PatternCollection spPatColl = new PatternCollection();
@@ -652,12 +648,12 @@ namespace CadNetCSharpWrapper
                     CADMatrix matRot = new CADMatrix(Axes.Z, insert.Angle);
                     CADMatrix matScale = new CADMatrix();
                     matScale = matScale.Scale(insert.Scale);
-                    CADMatrix matTramsform = new CADMatrix();
-                    matTramsform = matTramsform.Translate(insert.Point);
+                    CADMatrix matTransform = new CADMatrix();
+                    matTransform = matTransform.Translate(insert.Point);
                     // Order is scale, then rotate, then translate. Scaling after rotating would
                     // skew a non-uniformly scaled block.
                     trMatrix = CADMatrix.MatXMat(matScale, matRot);
-                    trMatrix = CADMatrix.MatXMat(trMatrix, matTramsform);
+                    trMatrix = CADMatrix.MatXMat(trMatrix, matTransform);
 
                 }
                 return trMatrix;
@@ -805,9 +801,8 @@ namespace CadNetCSharpWrapper
 
                 if (!trMatrix.Equals(CADMatrix.Identity))
                 {
-                    CADMatrix matTr = trMatrix;
-                    ptStart = matTr.PtXMat(ptStart);
-                    ptEnd = matTr.PtXMat(ptEnd);
+                    ptStart = trMatrix.PtXMat(ptStart);
+                    ptEnd = trMatrix.PtXMat(ptEnd);
                 }
 
                 patLine.origin = new DPoint2d(ptStart.X, ptStart.Y);
@@ -823,7 +818,7 @@ namespace CadNetCSharpWrapper
                 if (MathUtil.IsZero(dx) && MathUtil.IsZero(dy)) return true;
                 string strLayername ="";
                 // Inside an insert, the outermost insert's layer replaces the line's own layer.
-                if (g_count >= 1)
+                if (g_insertDepth >= 1)
                 {    
                     strLayername = g_layerName;
                 }
@@ -842,13 +837,12 @@ namespace CadNetCSharpWrapper
                 }
 
                
-                string ltName = cadLine.LineType.Name;
-                patLine.lineTypeName = ltName;
+                patLine.lineTypeName = cadLine.LineType.Name;
                 patLine.colorName = cadLine.Color.ToKnownColor().ToString();
                 // Spline segments are diverted to the separate spline collection only when the
                 // caller asked for splines to be kept apart and a spline is being processed at
                 // that moment. Otherwise they join the normal lines.
-                if (isProcessSpline && isStorplineAlone)
+                if (isProcessSpline && isStoreSplineAlone)
                 {
                     spPatColl.lines.Add(patLine);
                 }
@@ -892,11 +886,9 @@ namespace CadNetCSharpWrapper
                     // as an ellipse with ratio 1 and sent through ExportEllipse.
                     if (trScale.X == trScale.Y)
                     {
-                        CADMatrix matTr = trMatrix;
-
-                        ptOrigin = matTr.PtXMat(ptOrigin);
-                        pt1 = matTr.PtXMat(pt1);
-                        pt2 = matTr.PtXMat(pt2);
+                        ptOrigin = trMatrix.PtXMat(ptOrigin);
+                        pt1 = trMatrix.PtXMat(pt1);
+                        pt2 = trMatrix.PtXMat(pt2);
                         // The radius and angles come from the transformed points, relative to the
                         // transformed centre. This lets a scaled or rotated insert carry through
                         // to the arc.
@@ -954,10 +946,8 @@ namespace CadNetCSharpWrapper
                 }
                 patArc.moveAngle = sweepAngle;
 
-                string layerName = cArc.Layer.Name;
-                patArc.layerName = layerName;
-                string lineType = cArc.LineType.Name;
-                patArc.lineTypeName = lineType;
+                patArc.layerName = cArc.Layer.Name;
+                patArc.lineTypeName = cArc.LineType.Name;
                 patArc.colorName = cArc.Color.ToKnownColor().ToString();
 
                 patColl.arcs.Add(patArc);
@@ -987,14 +977,10 @@ namespace CadNetCSharpWrapper
                     {
 
 
-                        CADMatrix matTr = trMatrix;
+                        ptCenter = trMatrix.PtXMat(ptCenter);
+                        radialPos = trMatrix.PtXMat(radialPos);
 
-                        ptCenter = matTr.PtXMat(ptCenter);
-                        radialPos = matTr.PtXMat(radialPos);
-
-                        DPoint tmpPt1 = radialPos.Offset(ptCenter, false);
-
-                        radius = tmpPt1.Length;
+                        radius = radialPos.Offset(ptCenter, false).Length;
                     }
                     else
                     {
@@ -1018,16 +1004,15 @@ namespace CadNetCSharpWrapper
                 patCircle.radius = radius;
 
                 string layerName = cadCircle.Layer.Name;
-                // Inside a block insert (g_count ≥ 1), circles take the layer name of the
+                // Inside a block insert (g_insertDepth ≥ 1), circles take the layer name of the
                 // outermost insert instead of their own.
-                if (g_count >= 1)
+                if (g_insertDepth >= 1)
                 {               
                     layerName = g_layerName;
                 }
 
                 patCircle.layerName = layerName;
-                string lineType = cadCircle.LineType.Name;
-                patCircle.lineTypeName = lineType;
+                patCircle.lineTypeName = cadCircle.LineType.Name;
                 patCircle.colorName = cadCircle.Color.ToKnownColor().ToString();
 
 
@@ -1065,8 +1050,6 @@ namespace CadNetCSharpWrapper
                 CADEllipse newEllipse = new CADEllipse();
                 newEllipse.Clone(cadEllipse);
 
-                CADMatrix matTr = new CADMatrix();
-
                 string layerName = cadEllipse.Layer.Name;
                 string lineType = cadEllipse.LineType.Name;
                 DPoint ptCenter = newEllipse.Point;
@@ -1098,20 +1081,19 @@ namespace CadNetCSharpWrapper
 
                 if (!trMatrix.Equals(CADMatrix.Identity))
                 {
-                    matTr = trMatrix;
-                    ptCenter = matTr.PtXMat(ptCenter);
-                    majorPtRef = matTr.PtXMat(majorPt);
-                    minorPt = matTr.PtXMat(minorPt);
+                    ptCenter = trMatrix.PtXMat(ptCenter);
+                    majorPtRef = trMatrix.PtXMat(majorPt);
+                    minorPt = trMatrix.PtXMat(minorPt);
                     majorPt = majorPtRef.Offset(ptCenter, false);
                     rdn = MathUtil.Angle(majorPt) * (Math.PI / 180.0);
                     // After the transform, the major and minor radii are measured from the moved
                     // axis points, and the ratio is rebuilt from them. For example, a major radius
                     // of 4 and a minor of 2, both scaled by 2, give 8 and 4, so the ratio stays
                     // 0.5.
-                    majorRadius = DPoint.Distance(ptCenter, majorPtRef); ;
+                    majorRadius = DPoint.Distance(ptCenter, majorPtRef);
                     minorRadius = DPoint.Distance(ptCenter, minorPt);
                     ratio = minorRadius / majorRadius;
-                    ptEnd = matTr.PtXMat(ptEnd);
+                    ptEnd = trMatrix.PtXMat(ptEnd);
                     // The sampling below mirrors the centre's X again for a negative extrusion, so
                     // the centre is stored unmirrored.
                     newEllipse.Point = cadEllipse.Extrusion.Z < 0 ? new DPoint(-ptCenter.X, ptCenter.Y, ptCenter.Z) : ptCenter;
@@ -1159,13 +1141,11 @@ namespace CadNetCSharpWrapper
                     double angStep = 6.0;
                     while (tmpStartAng < tmpEndAng)
                     {
-                        DPoint tmpPt = GetPointAtParam(newEllipse, tmpStartAng);
-                        ptList.Add(tmpPt);
+                        ptList.Add(GetPointAtParam(newEllipse, tmpStartAng));
                         tmpStartAng += angStep;
                     }
 
-                    DPoint tmpPt1 = GetPointAtParam(newEllipse, tmpEndAng);
-                    ptList.Add(tmpPt1);
+                    ptList.Add(GetPointAtParam(newEllipse, tmpEndAng));
 
                     for (int i=1;i<ptList.Count; i++)
                     {
@@ -1272,21 +1252,19 @@ namespace CadNetCSharpWrapper
                 ref DimensionCollection dimColl, CADMatrix trMatrix, DPoint trScale)
             {
                 CADInsert insert = entity as CADInsert;
-                CADMatrix oriMat = GetTransformMatrix(insert);
-                CADMatrix mat = oriMat;
+                CADMatrix mat = GetTransformMatrix(insert);
 
 
                 // The scale is combined with the parent's scale so that nested arcs and circles
                 // can test the total scale for uniformity.
                 DPoint scale = insert.Scale;
                 scale.Scale(trScale);
-                // g_count is the current insert nesting depth. Only the outermost insert (depth 1)
-                // sets g_layerName and g_Entity. Lines and circles at any depth below it report
-                // that layer. Decrementing after the loop keeps the count balanced for the next
-                // sibling. An exception partway through leaves it raised until GetPatternsAndDims
-                // resets it for the next file.
-                g_count++;
-                if (g_count == 1)
+                // Only the outermost insert (depth 1) sets g_layerName and g_Entity. Lines and
+                // circles at any depth below it report that layer. Decrementing after the loop
+                // keeps the depth balanced for the next sibling. An exception partway through
+                // leaves it raised until GetPatternsAndDims resets it for the next file.
+                g_insertDepth++;
+                if (g_insertDepth == 1)
                 {
                     
                     g_layerName = insert.Layer.Name;
@@ -1306,8 +1284,8 @@ namespace CadNetCSharpWrapper
                     Export(insert.Block.Entities[i], ref patColl, ref dimColl, mat, scale);
                 }
 
-                g_count--;
-                if(g_count == 0)
+                g_insertDepth--;
+                if(g_insertDepth == 0)
                 {
                     
                     g_Entity = null;
@@ -1333,10 +1311,9 @@ namespace CadNetCSharpWrapper
                         CADMatrix mat = GetTransformMatrix(mInsert, i, j, trMatrix);
                         // Each cell's matrix already includes the parent transform, so block
                         // entities are exported with it directly.
-                        CADMatrix oriMat = mat;
                         for (int ii = 0; ii < mInsert.Block.Count; ii++)
                         {
-                            Export(mInsert.Block.Entities[ii], ref patColl, ref dimColl, oriMat, scale);
+                            Export(mInsert.Block.Entities[ii], ref patColl, ref dimColl, mat, scale);
                         }
                     }
                 }
@@ -1555,7 +1532,7 @@ namespace CadNetCSharpWrapper
                             break;
                         }
                         pt1 = v.Point;
-                        pt2 = (polyLine.Entities[0] as CADVertex).Point; ;
+                        pt2 = (polyLine.Entities[0] as CADVertex).Point;
                     }
                     else
                     {
@@ -1581,7 +1558,7 @@ namespace CadNetCSharpWrapper
                     }
                     else
                     {
-                        CADArc arc = MathUtil.ArcFromBuldge(pt1, pt2, bulge);
+                        CADArc arc = MathUtil.ArcFromBulge(pt1, pt2, bulge);
                         // If the bulge produces a degenerate arc of zero radius, a straight line
                         // is written instead.
                         if (MathUtil.IsZero(arc.Radius))
@@ -1651,9 +1628,9 @@ namespace CadNetCSharpWrapper
                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<PatternCollection>));
                 serializer.WriteObject(stream, patCollList);
 
-                byte[] datas = stream.ToArray();
+                byte[] bytes = stream.ToArray();
                 stream.Close();
-                return Encoding.UTF8.GetString(datas, 0, datas.Length);
+                return Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             }
 
         }
@@ -1793,14 +1770,12 @@ namespace CadNetCSharpWrapper
 
             public static string toJsonString(PatternCollection patColl)
             {
-                string jsonStr = JsonFormatter.SerializeObject(patColl);
-                return jsonStr;
+                return JsonFormatter.SerializeObject(patColl);
             }
 
             public static PatternCollection fromJsonString(string strPatterns)
             {
-                PatternCollection patColl = JsonFormatter.DeserializeObject<PatternCollection>(strPatterns);
-                return patColl;
+                return JsonFormatter.DeserializeObject<PatternCollection>(strPatterns);
             }
 
         }
