@@ -81,7 +81,7 @@ namespace LicenseAgent.Tests
             Assert.False(configure.Success);
             Assert.True(configure.Output.ContainsKey("LM Error"));
             Assert.False(LicenseAdminAgentLibrary.GetAdminSettings().Success);
-            Assert.False(LicenseAdminAgentLibrary.GetAllSesseions().Success);
+            Assert.False(LicenseAdminAgentLibrary.GetAllSessions().Success);
             Assert.False(LicenseAdminAgentLibrary.GetAllKeysInfo().Success);
             Assert.False(LicenseAdminAgentLibrary.GetDetachableProducts().Success);
 

@@ -118,7 +118,7 @@ namespace LicenseLibraryProject
         /// An empty session list is reported as failure, and any exception returns a failed
         /// result carrying its message.
         /// </summary>
-        public static OperationResult GetAllSesseions()
+        public static OperationResult GetAllSessions()
         {
             
             try
