@@ -67,7 +67,7 @@ namespace LicenseManager
                     // Only failed checks get a remedy. The URL check can only be reported, because
                     // access must be granted outside this tool.
                     if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_SERVICE)
-                        LicenseHelper.RestartHAPLMS();
+                        LicenseHelper.RestartHASPLMS();
                     if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_VLIB)
                         LicenseHelper.InstallVendorLib();
                     if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_URL)

@@ -100,7 +100,7 @@ namespace LicenseAgent.Tests
             Assert.False(LicenseHelper.IsVendorLibInstalled());
             Assert.False(LicenseHelper.InstallVendorLib());
             Assert.False(LicenseHelper.TestServerUrl());
-            Assert.ThrowsAny<Exception>(() => LicenseHelper.RestartHAPLMS());
+            Assert.ThrowsAny<Exception>(() => LicenseHelper.RestartHASPLMS());
         }
     }
 }

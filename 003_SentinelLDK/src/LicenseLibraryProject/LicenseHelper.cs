@@ -18,7 +18,7 @@ namespace LicenseLibraryProject
         /// Rethrows any restart failure; returns false only when the service is not running
         /// afterwards.
         /// </summary>
-        public static Boolean RestartHAPLMS()
+        public static Boolean RestartHASPLMS()
         {
             try
             {
