@@ -32,7 +32,7 @@ namespace LicenseAgent.Tests
             Assert.Equal((false, "Internet error", "EID-1"), (keys.Success, keys.Error, keys.Input["EID"]));
             Assert.Equal("Internet error", LicenseAgentLibrary.ActivateLicensesForEntitlement("EID-1").Error);
 
-            OperationResult update = LicenseAgentLibrary.RetriveLicenseUpdatesFromEMS("PK-1", "123");
+            OperationResult update = LicenseAgentLibrary.RetrieveLicenseUpdatesFromEMS("PK-1", "123");
             Assert.False(update.Success);
             Assert.Equal("Internet error", update.Error);
         }

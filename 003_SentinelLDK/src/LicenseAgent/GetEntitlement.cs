@@ -110,7 +110,7 @@ namespace LicenseAgent
                         var count = productKeyNodes.Count;
                         foreach (var productKeyNode in productKeyNodes)
                         {
-                            LicenseLibraryProject.SentinelLDK.RetriveLicenseInfos infos = new LicenseLibraryProject.SentinelLDK.RetriveLicenseInfos();
+                            LicenseLibraryProject.SentinelLDK.RetrieveLicenseInfos infos = new LicenseLibraryProject.SentinelLDK.RetrieveLicenseInfos();
                             var pkIDNode = productKeyNode.Element("pkId");
                             if (pkIDNode is not null)
                             {

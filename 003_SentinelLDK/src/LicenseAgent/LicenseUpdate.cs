@@ -191,7 +191,7 @@ namespace LicenseAgent
                 activeClient.DefaultRequestHeaders.Authorization = ahv;
                 activeClient.DefaultRequestHeaders.Add("Accept", "application/xml");
 
-                List<RetriveLicenseInfos> aIds = new List<RetriveLicenseInfos>();
+                List<RetrieveLicenseInfos> aIds = new List<RetrieveLicenseInfos>();
 
                 // Values are spliced in unescaped, so a product key with XML characters or a C2V
                 // containing "]]>" produces malformed XML.
@@ -243,7 +243,7 @@ namespace LicenseAgent
         /// Lists the activations of ProductKey, fetches each one's licence data and applies the
         /// entry whose key ID equals KeyId.
         /// </summary>
-        private async Task RetriveV2CPAsnc()
+        private async Task RetrieveV2CPAsync()
         {
             if (CheckForInternetConnection())
             {
@@ -254,7 +254,7 @@ namespace LicenseAgent
                 var authToken = Encoding.UTF8.GetBytes(up);
                 AuthenticationHeaderValue ahv = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(authToken));
 
-                List<RetriveLicenseInfos> aIds = new List<RetriveLicenseInfos>();
+                List<RetrieveLicenseInfos> aIds = new List<RetrieveLicenseInfos>();
 
                 try
                 {
@@ -340,10 +340,10 @@ namespace LicenseAgent
         /// Returns 1 when an activations root exists, including with no activation children;
         /// entries lacking groupActivationId or aId keep those fields unset.
         /// </summary>
-        public int ParseSearchActivationResponseContent(string Response, out List<RetriveLicenseInfos> infos)
+        public int ParseSearchActivationResponseContent(string Response, out List<RetrieveLicenseInfos> infos)
         {
 
-            infos = new List<RetriveLicenseInfos>();
+            infos = new List<RetrieveLicenseInfos>();
             try
             {
                 var document = XDocument.Parse(Response);
@@ -354,7 +354,7 @@ namespace LicenseAgent
                     var count = activationNodes.Count;
                     foreach (var activationNode in activationNodes)
                     {
-                        RetriveLicenseInfos infos0 = new RetriveLicenseInfos();
+                        RetrieveLicenseInfos infos0 = new RetrieveLicenseInfos();
                         var groupActivationIdNode = activationNode.Element("groupActivationId");
                         if (groupActivationIdNode != null)
                             infos0.GroupActivationID = groupActivationIdNode.Value;

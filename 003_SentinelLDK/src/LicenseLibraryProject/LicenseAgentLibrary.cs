@@ -137,7 +137,7 @@ namespace LicenseLibraryProject
         /// Tries the key itself first, then treats it as an entitlement id and tries each of its
         /// product keys.
         /// </summary>
-        public static OperationResult RetriveLicenseUpdatesFromEMS(string productKey, string keyId)
+        public static OperationResult RetrieveLicenseUpdatesFromEMS(string productKey, string keyId)
         {
            OperationResult result = new LicenseAgent.LicenseUpdate(productKey)
             {

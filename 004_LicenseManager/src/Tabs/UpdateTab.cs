@@ -41,7 +41,7 @@ namespace LicenseManager.Tabs
                 }
             }
 
-            var updateResult = LicenseAgentLibrary.RetriveLicenseUpdatesFromEMS(productKey, keyID);
+            var updateResult = LicenseAgentLibrary.RetrieveLicenseUpdatesFromEMS(productKey, keyID);
             if (updateResult.Success == true)
             {
                 MessageBox.Show("Update OK.", Context.AppTitle, MessageBoxButtons.OK,

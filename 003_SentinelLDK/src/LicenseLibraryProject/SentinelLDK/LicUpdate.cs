@@ -72,7 +72,7 @@ namespace LicenseLibraryProject.SentinelLDK
                 updateClient.DefaultRequestHeaders.Authorization = authentication;
                 updateClient.DefaultRequestHeaders.Add("Accept", "application/xml");
 
-                List<RetriveLicenseInfos> retriveLicenseInfosList = new List<RetriveLicenseInfos>();
+                List<RetrieveLicenseInfos> retrieveLicenseInfosList = new List<RetrieveLicenseInfos>();
 
                 // The C2V goes inside CDATA, so it must not contain "]]>". The product key is
                 // inserted without escaping. Existing licenses are kept.

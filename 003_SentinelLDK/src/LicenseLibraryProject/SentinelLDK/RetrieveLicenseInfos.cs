@@ -10,7 +10,7 @@ namespace LicenseLibraryProject.SentinelLDK
     /// <summary>
     /// Identifiers for a license retrieval; members keep the EMS field names.
     /// </summary>
-    public class RetriveLicenseInfos
+    public class RetrieveLicenseInfos
     {
         public string aId { get; set; }
 
