@@ -146,8 +146,8 @@ namespace LicenseAdminAgent
                 XDocument xmlDoc = XDocument.Parse(xmlData);
                 var resp = xmlDoc.Element("admin_response");
                 if (resp != null) {
-                    var sssions = resp.Elements("session").ToList();
-                    foreach (var session in sssions) {
+                    var sessions = resp.Elements("session").ToList();
+                    foreach (var session in sessions) {
                         SentinelLDK.ConnectLicenseSession connectedSession = new SentinelLDK.ConnectLicenseSession();
 
                         var sessionId = session.Element("sessionid");
@@ -278,9 +278,9 @@ namespace LicenseAdminAgent
                         if (productId != null) {
                             adminFeature.productId = productId.Value;
                         }
-                        var feartureName = feature.Element("featurename");
-                        if (feartureName != null) {
-                            adminFeature.featureName = feartureName.Value;
+                        var featureName = feature.Element("featurename");
+                        if (featureName != null) {
+                            adminFeature.featureName = featureName.Value;
                         }
                         var detachable = feature.Element("detachable");
                         if (detachable != null) {

@@ -75,14 +75,14 @@ namespace LicenseAgent
 
                 config.EmsServerUrl = GetAppSetting(configurationFile, "emsServerUrl" + index, "https://ems.licensing.example");
 
-                string redir = GetAppSetting(configurationFile, "redirect" + index, "true");
+                string redirect = GetAppSetting(configurationFile, "redirect" + index, "true");
 
                 // Redirect is compared case-insensitively, but forceUpdate below must be exactly
                 // lowercase "true".
-                config.Redirect = redir.ToLower() == "true" ? true : false;
+                config.Redirect = redirect.ToLower() == "true" ? true : false;
                 // forceUpdate has no profile suffix, so it applies to every profile.
-                string updat = GetAppSetting(configurationFile, "forceUpdate" , "true");
-                config.ForceUpdate = updat == "true" ? true : false;
+                string forceUpdate = GetAppSetting(configurationFile, "forceUpdate" , "true");
+                config.ForceUpdate = forceUpdate == "true" ? true : false;
 
             }
 
