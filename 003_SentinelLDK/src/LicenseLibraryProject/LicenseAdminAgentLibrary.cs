@@ -93,9 +93,7 @@ namespace LicenseLibraryProject
         {
             OperationResult result = new OperationResult();
 
-            global::SentinelLDK.AdminSettings adminSettings = new global::SentinelLDK.AdminSettings();
-
-            adminSettings = admin.GetAdminSetting();
+            global::SentinelLDK.AdminSettings adminSettings = admin.GetAdminSetting();
             if (adminSettings != null)
             {
                 result.Success = true;
@@ -125,8 +123,7 @@ namespace LicenseLibraryProject
             {
                 OperationResult result = new OperationResult();
 
-                List<global::SentinelLDK.ConnectLicenseSession> sessionlist = new List<global::SentinelLDK.ConnectLicenseSession>();
-                sessionlist = admin.GetAdminSessions();
+                List<global::SentinelLDK.ConnectLicenseSession> sessionlist = admin.GetAdminSessions();
                 if (sessionlist != null && sessionlist.Count > 0)
                 {
                     result.Success = true;

@@ -51,7 +51,6 @@ namespace LicenseLibraryProject
         {
             Get get = new Get(InformationTypes.Licenses);
             get.licenseManagerIp = serverManagerIp;
-            OperationResult data = new OperationResult();
 
             return get.Execute();
         }
@@ -59,7 +58,6 @@ namespace LicenseLibraryProject
         public static OperationResult GetNetworkLicenseData()
         {
             Get get = new Get(InformationTypes.NetworkLicenses);
-            OperationResult data = new OperationResult();
 
             return get.Execute();
         }
@@ -71,7 +69,6 @@ namespace LicenseLibraryProject
 
         public static OperationResult GetProductKeysWithEntitlementID(String eid)
         {
-            OperationResult data = new OperationResult();
             //ems
             return  new GetEntitlement(eid).Execute();
         }

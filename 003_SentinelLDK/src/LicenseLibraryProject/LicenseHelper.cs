@@ -76,7 +76,6 @@ namespace LicenseLibraryProject
         public static Boolean IsServiceRunning()
         {
             Get get = new Get(InformationTypes.Status);
-            OperationResult data = new OperationResult();
 
             return get.Execute().Success;
         }
