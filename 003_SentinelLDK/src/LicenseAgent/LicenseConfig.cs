@@ -79,10 +79,10 @@ namespace LicenseAgent
 
                 // Redirect is compared case-insensitively, but forceUpdate below must be exactly
                 // lowercase "true".
-                config.Redirect = redirect.ToLower() == "true" ? true : false;
+                config.Redirect = redirect.ToLower() == "true";
                 // forceUpdate has no profile suffix, so it applies to every profile.
                 string forceUpdate = GetAppSetting(configurationFile, "forceUpdate" , "true");
-                config.ForceUpdate = forceUpdate == "true" ? true : false;
+                config.ForceUpdate = forceUpdate == "true";
 
             }
 
