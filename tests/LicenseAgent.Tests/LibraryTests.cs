@@ -32,7 +32,7 @@ namespace LicenseAgent.Tests
             Assert.Equal((false, "Internet error", "EID-1"), (keys.Success, keys.Error, keys.Input["EID"]));
             Assert.Equal("Internet error", LicenseAgentLibrary.ActivateLicensesForEntitlement("EID-1").Error);
 
-            OperationResult update = LicenseAgentLibrary.RetriveLicenseUpdatesFromEMS("PK-1", "123");
+            OperationResult update = LicenseAgentLibrary.RetrieveLicenseUpdatesFromEMS("PK-1", "123");
             Assert.False(update.Success);
             Assert.Equal("Internet error", update.Error);
         }
@@ -81,7 +81,7 @@ namespace LicenseAgent.Tests
             Assert.False(configure.Success);
             Assert.True(configure.Output.ContainsKey("LM Error"));
             Assert.False(LicenseAdminAgentLibrary.GetAdminSettings().Success);
-            Assert.False(LicenseAdminAgentLibrary.GetAllSesseions().Success);
+            Assert.False(LicenseAdminAgentLibrary.GetAllSessions().Success);
             Assert.False(LicenseAdminAgentLibrary.GetAllKeysInfo().Success);
             Assert.False(LicenseAdminAgentLibrary.GetDetachableProducts().Success);
 
@@ -100,7 +100,7 @@ namespace LicenseAgent.Tests
             Assert.False(LicenseHelper.IsVendorLibInstalled());
             Assert.False(LicenseHelper.InstallVendorLib());
             Assert.False(LicenseHelper.TestServerUrl());
-            Assert.ThrowsAny<Exception>(() => LicenseHelper.RestartHAPLMS());
+            Assert.ThrowsAny<Exception>(() => LicenseHelper.RestartHASPLMS());
         }
     }
 }

@@ -51,7 +51,6 @@ namespace LicenseLibraryProject
         {
             Get get = new Get(InformationTypes.Licenses);
             get.licenseManagerIp = serverManagerIp;
-            OperationResult data = new OperationResult();
 
             return get.Execute();
         }
@@ -59,7 +58,6 @@ namespace LicenseLibraryProject
         public static OperationResult GetNetworkLicenseData()
         {
             Get get = new Get(InformationTypes.NetworkLicenses);
-            OperationResult data = new OperationResult();
 
             return get.Execute();
         }
@@ -71,7 +69,6 @@ namespace LicenseLibraryProject
 
         public static OperationResult GetProductKeysWithEntitlementID(String eid)
         {
-            OperationResult data = new OperationResult();
             //ems
             return  new GetEntitlement(eid).Execute();
         }
@@ -137,7 +134,7 @@ namespace LicenseLibraryProject
         /// Tries the key itself first, then treats it as an entitlement id and tries each of its
         /// product keys.
         /// </summary>
-        public static OperationResult RetriveLicenseUpdatesFromEMS(string productKey, string keyId)
+        public static OperationResult RetrieveLicenseUpdatesFromEMS(string productKey, string keyId)
         {
            OperationResult result = new LicenseAgent.LicenseUpdate(productKey)
             {

@@ -18,7 +18,7 @@ namespace LicenseLibraryProject
         /// Rethrows any restart failure; returns false only when the service is not running
         /// afterwards.
         /// </summary>
-        public static Boolean RestartHAPLMS()
+        public static Boolean RestartHASPLMS()
         {
             try
             {
@@ -76,7 +76,6 @@ namespace LicenseLibraryProject
         public static Boolean IsServiceRunning()
         {
             Get get = new Get(InformationTypes.Status);
-            OperationResult data = new OperationResult();
 
             return get.Execute().Success;
         }
