@@ -59,7 +59,7 @@ namespace LicenseManager.Tests
             string recipient = Path.Combine(WorkDir, "recipient.xml");
             File.WriteAllText(recipient, "<recipient/>");
             var keys = new List<SimpleKeys> { new SimpleKeys("111", "Product A"), new SimpleKeys("222", "Product B") };
-            var dlg = new TranferDlg(TranferDlg.TransferTypes.Rehost, keys);
+            var dlg = new TransferDlg(TransferDlg.TransferTypes.Rehost, keys);
             dlg.Show();
             Application.DoEvents();
             var grid = Field<DataGridView>(dlg, "dataGridView");

@@ -140,8 +140,8 @@ namespace LicenseManager.Tabs
                     SimpleKeys simpleKey = new SimpleKeys(key.ProductId, key.ProductName);
                     AvailableHaspKeys.Add(simpleKey);
                 }
-                TranferDlg tranferDlg = new TranferDlg(TranferDlg.TransferTypes.Checkout, AvailableHaspKeys);
-                tranferDlg.ShowDialog();
+                TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Checkout, AvailableHaspKeys);
+                transferDlg.ShowDialog();
             }
             else
             {
@@ -163,8 +163,8 @@ namespace LicenseManager.Tabs
                 List<SimpleKeys> AttachedKeys = (List<SimpleKeys>)result.Output["AttachedKeys"];
                 if (AttachedKeys.Count > 0)
                 {
-                    TranferDlg tranferDlg = new TranferDlg(TranferDlg.TransferTypes.Return, AttachedKeys);
-                    tranferDlg.ShowDialog();
+                    TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Return, AttachedKeys);
+                    transferDlg.ShowDialog();
                 }
                 else
                 {

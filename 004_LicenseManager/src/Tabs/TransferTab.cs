@@ -52,8 +52,8 @@ namespace LicenseManager.Tabs
                 List<SimpleKeys> rehostableKeys = (List<SimpleKeys>)result.Output["RehostableKeys"];
                 if (rehostableKeys.Count > 0)
                 {
-                    TranferDlg tranferDlg = new TranferDlg(TranferDlg.TransferTypes.Rehost, rehostableKeys);
-                    tranferDlg.ShowDialog();
+                    TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Rehost, rehostableKeys);
+                    transferDlg.ShowDialog();
                 }
                 else
                 {

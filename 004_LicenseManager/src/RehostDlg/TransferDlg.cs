@@ -10,7 +10,7 @@ namespace LicenseManager.RehostDlg
     /// Dialog that lists the supplied keys and runs one transfer action on the selected key. The
     /// action is fixed by the TransferTypes value given at construction.
     /// </summary>
-    public class TranferDlg : Form
+    public class TransferDlg : Form
     {
         /// <summary>
         /// Chooses which branch of btnOK_Click runs and which title and button caption Load sets.
@@ -36,7 +36,7 @@ namespace LicenseManager.RehostDlg
         /// The binding chain is set up here, but rows only appear once Load calls updateList with
         /// the keys passed in.
         /// </summary>
-        public TranferDlg(TransferTypes type, List<SentinelLDK.SimpleKeys> keys)
+        public TransferDlg(TransferTypes type, List<SentinelLDK.SimpleKeys> keys)
         {
             InitializeComponent();
             transferType = type;
@@ -210,7 +210,7 @@ namespace LicenseManager.RehostDlg
         /// Fills the grid and sets the title and button caption for the chosen mode before the
         /// dialog is shown.
         /// </summary>
-        private void TranferDlg_Load(object sender, EventArgs e)
+        private void TransferDlg_Load(object sender, EventArgs e)
         {
             updateList(KeyInfoList);
             switch (transferType)
@@ -317,7 +317,7 @@ namespace LicenseManager.RehostDlg
             this.btnCancel.UseVisualStyleBackColor = true;
             this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
             // 
-            // TranferDlg
+            // TransferDlg
             // 
             this.AutoScaleDimensions = new SizeF(8F, 20F);
             this.AutoScaleMode = AutoScaleMode.Font;
@@ -325,9 +325,9 @@ namespace LicenseManager.RehostDlg
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);
             this.Controls.Add(this.dataGridView);
-            this.Name = "TranferDlg";
-            this.Text = "TranferDlg";
-            this.Load += new EventHandler(this.TranferDlg_Load);
+            this.Name = "TransferDlg";
+            this.Text = "TransferDlg";
+            this.Load += new EventHandler(this.TransferDlg_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.keyBindingSource)).EndInit();
             this.ResumeLayout(false);
