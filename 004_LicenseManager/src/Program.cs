@@ -23,7 +23,7 @@ namespace LicenseManager
             // case-sensitive.
             if (args.Length > 0)
             {
-                var arg = args[0].ToString();
+                var arg = args[0];
 
                 if (!string.IsNullOrEmpty(arg))
                 {

@@ -177,7 +177,7 @@ namespace LicenseManager.RehostDlg
                         // The h2h content is read from the "h2h" entry of the result output
                         // dictionary.
                         object obj = "";
-                        ((Dictionary<string, object>)transferResult.Output).TryGetValue("h2h", out obj);
+                        transferResult.Output.TryGetValue("h2h", out obj);
                         string path2H2HFile = string.Empty;
                         using var saveDlg = new SaveFileDialog()
                         {

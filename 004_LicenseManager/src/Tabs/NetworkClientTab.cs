@@ -38,7 +38,7 @@ namespace LicenseManager.Tabs
             this.iPv4AddressTextBox.Text = Context.NetworkLicenseHost;
             // daysInput has Minimum 1, so a stored value below 1 or above the default Maximum of
             // 100 makes this assignment throw ArgumentOutOfRangeException.
-            daysInput.Value = (decimal)Context.CheckoutDays;
+            daysInput.Value = Context.CheckoutDays;
             string licenseScope = Context.NetworkLicenseHost;
 
             // The handshake with the stored host runs only when network licensing was saved as on.
