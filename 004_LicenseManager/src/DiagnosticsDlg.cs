@@ -57,10 +57,7 @@ namespace LicenseManager
             timer.Stop();
             for (int i = 0; i < this.DiagnosticsPoints.Count; i++)
             {
-                DiagnosticPoint tmp = new DiagnosticPoint(DiagnosticsDlg.CHECKPOINT_TYPES.CP_LAUNCHED_AS_ADMIN);
-                tmp = DiagnosticsPoints[i];
-
-                string strMessage = string.Empty;
+                DiagnosticPoint tmp = DiagnosticsPoints[i];
 
                 if (!tmp.bIsOK)
                 {
@@ -72,9 +69,7 @@ namespace LicenseManager
                         LicenseHelper.InstallVendorLib();
                     if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_URL)
                     {
-                        strMessage = "Access to EMS URL:  Please ask your IT administrator to allow access to this URL.";
-
-                        MessageBox.Show(strMessage);
+                        MessageBox.Show("Access to EMS URL:  Please ask your IT administrator to allow access to this URL.");
                     }
                 }
             }

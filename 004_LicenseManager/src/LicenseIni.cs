@@ -42,8 +42,8 @@ namespace LicenseManager
             // Values longer than 254 characters are truncated, because the 255-character buffer
             // includes the terminating null.
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(section, key, def, temp,
-                                            255, this.FilePath);
+            GetPrivateProfileString(section, key, def, temp,
+                                    255, this.FilePath);
             return temp.ToString();
         }
     }

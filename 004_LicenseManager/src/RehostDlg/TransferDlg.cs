@@ -84,9 +84,8 @@ namespace LicenseManager.RehostDlg
                         return ;
                     }
 
-                   LicenseAgent.OperationResult result = new LicenseAgent.OperationResult();
                     // Checks out from the configured network host for Context.CheckoutDays days.
-                    result = LicenseLibraryProject.LicenseAgentLibrary.CheckoutKey(
+                    LicenseAgent.OperationResult result = LicenseLibraryProject.LicenseAgentLibrary.CheckoutKey(
                         Context.NetworkLicenseHost, id, Context.CheckoutDays
                         );
                     if(result.Success)
@@ -119,8 +118,7 @@ namespace LicenseManager.RehostDlg
                         return;
                     }
 
-                    LicenseAgent.OperationResult returnResult = new LicenseAgent.OperationResult();
-                    returnResult = LicenseLibraryProject.LicenseAgentLibrary.ReturnKey(returnKeyId);
+                    LicenseAgent.OperationResult returnResult = LicenseLibraryProject.LicenseAgentLibrary.ReturnKey(returnKeyId);
                     if (returnResult.Success)
                     {
                         MessageBox.Show("License return successful!");

@@ -135,9 +135,7 @@ namespace LicenseManager.Tabs
                 {
                     var cadcamResPath = Path.Combine(root, "cadcam_res.dll");
                     var fileInfo = FileVersionInfo.GetVersionInfo(cadcamResPath);
-                    var versionString = fileInfo.FileVersion;
-                    var formatedVersionString = versionString.Replace(',', '.');
-                    versionValue.Text = formatedVersionString;
+                    versionValue.Text = fileInfo.FileVersion.Replace(',', '.');
                     versionValue.Enabled = true;
                 }
             }

@@ -29,8 +29,7 @@ namespace LicenseManager.Tabs
 
         private void LicenseManagerInfo_Load(object sender, EventArgs e)
         {
-            String currentVersion = string.Empty;
-            currentVersion = "Current Version:";
+            string currentVersion = "Current Version:";
             // Version is null when the assembly has no version, and the ?. then appends nothing,
             // leaving only the "Current Version:" prefix.
             currentVersion += System.Reflection.Assembly.GetExecutingAssembly().GetName().Version?.ToString();

@@ -57,8 +57,7 @@ namespace LicenseManager.Tabs
                 // The handshake here passes an empty host, not the host typed in; the host only
                 // reaches the library through ConfigureAdmin below.
                 LicenseAdminAgentLibrary.EstablishWithManager("");
-                OperationResult result = new OperationResult();
-                result = LicenseAdminAgentLibrary.ConfigureAdmin(Context.NetworkLicenseHost);
+                OperationResult result = LicenseAdminAgentLibrary.ConfigureAdmin(Context.NetworkLicenseHost);
                 if (result.Success)
                 {
                     MessageBox.Show("Set the Network License successfully.");
@@ -119,9 +118,8 @@ namespace LicenseManager.Tabs
             // The chosen days are stored before the server is queried, so the value persists even
             // when no product can be checked out.
             Context.CheckoutDays = (int)daysInput.Value;
-            OperationResult result = new OperationResult();
             LicenseAdminAgentLibrary.EstablishWithManager(Context.NetworkLicenseHost);
-            result = LicenseAdminAgentLibrary.GetDetachableProducts();
+            OperationResult result = LicenseAdminAgentLibrary.GetDetachableProducts();
             if (result.Success)
             {
                 // The key is spelled "DetachaleProducts", and this lookup must match it exactly; a

@@ -30,11 +30,10 @@ namespace LicenseManager.Tabs
 
         private void saveButton_Click(object sender, EventArgs e)
         {
-            OperationResult opResult = new OperationResult();
             // The fingerprint is fetched before the save dialog opens, so it is requested even if
             // the user then cancels. The file is written only when that fetch succeeded and a path
             // was chosen.
-            opResult = LicenseAgentLibrary.GetFingerPrint();
+            OperationResult opResult = LicenseAgentLibrary.GetFingerPrint();
 
             string fileName = string.Empty;
             var fileDialog = new SaveFileDialog();
@@ -65,10 +64,9 @@ namespace LicenseManager.Tabs
 
             if (fileDialog.ShowDialog() == DialogResult.OK)
             {
-                OperationResult OPresult = new OperationResult();
                 // The license file chosen by the user is deployed on this machine. A message
                 // appears only on success.
-                OPresult = LicenseAgentLibrary.UpdateLicense(fileDialog.FileName);
+                OperationResult OPresult = LicenseAgentLibrary.UpdateLicense(fileDialog.FileName);
                 if (OPresult.Success == true)
                 {
                     MessageBox.Show("Deploy the license on this machine. Please enjoy.");

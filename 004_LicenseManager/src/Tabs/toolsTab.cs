@@ -26,8 +26,7 @@ namespace LicenseManager.Tabs
         private void linkLabelRestart_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // A false result sends the user to restart the service by hand; no retry is made here.
-            bool ret = LicenseHelper.RestartHAPLMS();
-            if (ret == true)
+            if (LicenseHelper.RestartHAPLMS())
             {
                 MessageBox.Show("License Service (HASPLMS) restarted successfully.");
             }
