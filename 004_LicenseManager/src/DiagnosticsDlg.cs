@@ -57,17 +57,17 @@ namespace LicenseManager
             timer.Stop();
             for (int i = 0; i < this.DiagnosticsPoints.Count; i++)
             {
-                DiagnosticPoint tmp = DiagnosticsPoints[i];
+                DiagnosticPoint point = DiagnosticsPoints[i];
 
-                if (!tmp.bIsOK)
+                if (!point.bIsOK)
                 {
                     // Only failed checks get a remedy. The URL check can only be reported, because
                     // access must be granted outside this tool.
-                    if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_SERVICE)
+                    if (point.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_SERVICE)
                         LicenseHelper.RestartHAPLMS();
-                    if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_VLIB)
+                    if (point.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_VLIB)
                         LicenseHelper.InstallVendorLib();
-                    if (tmp.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_URL)
+                    if (point.type == DiagnosticsDlg.CHECKPOINT_TYPES.CP_URL)
                     {
                         MessageBox.Show("Access to EMS URL:  Please ask your IT administrator to allow access to this URL.");
                     }
@@ -91,10 +91,10 @@ namespace LicenseManager
             DiagnosticsPoints.Clear();
 
             // CP_LAUNCHED_AS_ADMIN
-            DiagnosticPoint lacp = new DiagnosticPoint(DiagnosticsDlg.CHECKPOINT_TYPES.CP_LAUNCHED_AS_ADMIN);
-            lacp.strName = "Run As Administrator";
-            lacp.strDescription = "Check if program ran as administrator.";
-            lacp.bIsOK = RunChecks(ref lacp);
+            DiagnosticPoint launchedAsAdmin = new DiagnosticPoint(DiagnosticsDlg.CHECKPOINT_TYPES.CP_LAUNCHED_AS_ADMIN);
+            launchedAsAdmin.strName = "Run As Administrator";
+            launchedAsAdmin.strDescription = "Check if program ran as administrator.";
+            launchedAsAdmin.bIsOK = RunChecks(ref launchedAsAdmin);
 
             // CP_SERVICE
             DiagnosticPoint serviceStatus = new DiagnosticPoint(DiagnosticsDlg.CHECKPOINT_TYPES.CP_SERVICE);
@@ -137,26 +137,26 @@ namespace LicenseManager
         /// Stores the result in the point and returns it. A kind with no check returns the point's
         /// current bIsOK, which starts false.
         /// </summary>
-        bool RunChecks(ref DiagnosticPoint tmp)
+        bool RunChecks(ref DiagnosticPoint point)
         {
-            switch (tmp.type)
+            switch (point.type)
             {
                 case CHECKPOINT_TYPES.CP_LAUNCHED_AS_ADMIN:
                     break;
                 case CHECKPOINT_TYPES.CP_SERVICE:
-                    tmp.bIsOK = LicenseHelper.IsServiceRunning();
+                    point.bIsOK = LicenseHelper.IsServiceRunning();
                     break;
                 case CHECKPOINT_TYPES.CP_VLIB:
-                    tmp.bIsOK = LicenseHelper.IsVendorLibInstalled();
+                    point.bIsOK = LicenseHelper.IsVendorLibInstalled();
                     break;
                 case CHECKPOINT_TYPES.CP_URL:
-                    tmp.bIsOK = LicenseHelper.TestServerUrl();
+                    point.bIsOK = LicenseHelper.TestServerUrl();
                     break;
                 default:
                     break;
             }
 
-            return tmp.bIsOK;
+            return point.bIsOK;
         }
 
         private void timer_Tick(object sender, EventArgs e)

@@ -19,7 +19,7 @@ namespace LicenseManager
 
         [DllImport("kernel32")]
         private static extern int GetPrivateProfileString(string section, string key,
-            string def, StringBuilder retVal, int seze, string filepath);
+            string def, StringBuilder retVal, int size, string filepath);
 
         // Constructor
         public LicenseIni(string path)
@@ -41,10 +41,10 @@ namespace LicenseManager
         {
             // Values longer than 254 characters are truncated, because the 255-character buffer
             // includes the terminating null.
-            StringBuilder temp = new StringBuilder(255);
-            GetPrivateProfileString(section, key, def, temp,
+            StringBuilder buffer = new StringBuilder(255);
+            GetPrivateProfileString(section, key, def, buffer,
                                     255, this.FilePath);
-            return temp.ToString();
+            return buffer.ToString();
         }
     }
 

@@ -20,15 +20,15 @@ namespace LicenseManager
             Text = Context.AppTitle;
 
             _tabs = CreateTabs();
-            foreach (var t in _tabs)
+            foreach (var tab in _tabs)
             {
                 // Each tab fills its own page, and the page caption comes from the control's Text.
-                t.Dock = DockStyle.Fill;
-                t.Margin = new Padding(0);
-                t.Padding = new Padding(3);
+                tab.Dock = DockStyle.Fill;
+                tab.Margin = new Padding(0);
+                tab.Padding = new Padding(3);
                 var page = new TabPage();
-                page.Text = t.Text;
-                page.Controls.Add(t);
+                page.Text = tab.Text;
+                page.Controls.Add(tab);
 
                 mainTabControl.TabPages.Add(page);
             };

@@ -14,9 +14,9 @@ namespace LicenseManager
         /// </summary>
         public static DateTime ConvertUnixEpochTime(int seconds)
         {
-            var transform = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-            return transform.AddSeconds(seconds).ToLocalTime();
+            return epoch.AddSeconds(seconds).ToLocalTime();
         }
 
         /// <summary>
@@ -25,25 +25,25 @@ namespace LicenseManager
         /// </summary>
         public static string GetSentinelRuntimeVersion()
         {
-            string SentinelRuntimeVersion = string.Empty;
+            string sentinelRuntimeVersion = string.Empty;
 
             bool is64bit = Environment.Is64BitOperatingSystem;
-            string registry_key = string.Empty;
+            string uninstallKeyPath = string.Empty;
             if (is64bit)
             {
-                registry_key = "SOFTWARE\\\\WOW6432Node\\\\Microsoft\\\\Windows\\\\CurrentVersion\\\\Uninstall";
+                uninstallKeyPath = "SOFTWARE\\\\WOW6432Node\\\\Microsoft\\\\Windows\\\\CurrentVersion\\\\Uninstall";
             }
             else
             {
-                registry_key = "SOFTWARE\\\\Microsoft\\\\Windows\\\\CurrentVersion\\\\Uninstall";
+                uninstallKeyPath = "SOFTWARE\\\\Microsoft\\\\Windows\\\\CurrentVersion\\\\Uninstall";
             }
 
             RegistryKey machineKey = Registry.LocalMachine;
-            using RegistryKey myKey = machineKey.OpenSubKey(registry_key);
-            string[] subKeyNames = myKey.GetSubKeyNames();
+            using RegistryKey uninstallKey = machineKey.OpenSubKey(uninstallKeyPath);
+            string[] subKeyNames = uninstallKey.GetSubKeyNames();
             foreach (var item in subKeyNames)
             {
-                using var subkey = myKey.OpenSubKey(item);
+                using var subkey = uninstallKey.OpenSubKey(item);
                 if (subkey != null)
                 {
                     string[] valueNames = subkey.GetValueNames();
@@ -53,7 +53,7 @@ namespace LicenseManager
                         {
                             if (subkey.GetValue(valueName).ToString() == "Sentinel Runtime")
                             {
-                                SentinelRuntimeVersion = subkey.GetValue("DisplayVersion").ToString();
+                                sentinelRuntimeVersion = subkey.GetValue("DisplayVersion").ToString();
                                 // break leaves only the inner loop, so scanning continues and a
                                 // later match overwrites this value.
                                 break;
@@ -63,7 +63,7 @@ namespace LicenseManager
                 }
             }
 
-            return SentinelRuntimeVersion;
+            return sentinelRuntimeVersion;
         }
 
         /// <summary>
@@ -72,8 +72,8 @@ namespace LicenseManager
         /// </summary>
         public static void Delay(int milliseconds)
         {
-            DateTime dt = DateTime.Now.AddMilliseconds(milliseconds);
-            while (dt > DateTime.Now) Application.DoEvents();
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (end > DateTime.Now) Application.DoEvents();
         }
 
         #region Trace Capturing Tool
@@ -113,17 +113,17 @@ namespace LicenseManager
         /// <returns>The configuration value.</returns>
         public static string GetConfigValueOfAP100US(string rootOfAP100US, string keyName)
         {
-            StringBuilder temp = new StringBuilder(256);
+            StringBuilder buffer = new StringBuilder(256);
             var winIni = Path.Combine(rootOfAP100US, @"Parm\win.ini");
             // A nonzero integer for is64bit selects the FabriCAM64bit section. Missing, empty or
             // non-numeric text selects FabriCAM; for example, "1" selects FabriCAM64bit.
-            var hasConfig = GetPrivateProfileString("FabriCAM64bit", "is64bit", "", temp, temp.Capacity, winIni);
-            var is64bit = (hasConfig > 0) && int.TryParse(temp.ToString(), out var tempInt) && (tempInt != 0);
-            temp.Clear();
-            GetPrivateProfileString(is64bit ? "FabriCAM64bit" : "FabriCAM", keyName, "", temp, temp.Capacity, winIni);
+            var hasConfig = GetPrivateProfileString("FabriCAM64bit", "is64bit", "", buffer, buffer.Capacity, winIni);
+            var is64bit = (hasConfig > 0) && int.TryParse(buffer.ToString(), out var is64bitValue) && (is64bitValue != 0);
+            buffer.Clear();
+            GetPrivateProfileString(is64bit ? "FabriCAM64bit" : "FabriCAM", keyName, "", buffer, buffer.Capacity, winIni);
             // A missing key yields an empty string. Longer values are truncated to the
             // 256-character buffer.
-            return temp.ToString();
+            return buffer.ToString();
         }
 
         #endregion

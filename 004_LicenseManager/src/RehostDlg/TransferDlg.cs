@@ -174,8 +174,8 @@ namespace LicenseManager.RehostDlg
                     {
                         // The h2h content is read from the "h2h" entry of the result output
                         // dictionary.
-                        object obj = "";
-                        transferResult.Output.TryGetValue("h2h", out obj);
+                        object h2h = "";
+                        transferResult.Output.TryGetValue("h2h", out h2h);
                         string path2H2HFile = string.Empty;
                         using var saveDlg = new SaveFileDialog()
                         {
@@ -194,7 +194,7 @@ namespace LicenseManager.RehostDlg
                         {
                             path2H2HFile = System.IO.Path.Combine(Environment.CurrentDirectory, keyid + "-h2h.xml");
                         }
-                        System.IO.File.WriteAllText(path2H2HFile, obj.ToString());
+                        System.IO.File.WriteAllText(path2H2HFile, h2h.ToString());
                         MessageBox.Show(path2H2HFile + " was successfully saved.\nCopy the h2h file to DESTINATION PC and follow step 3.");
                     }else{
                         MessageBox.Show("Transfer key failed." + transferResult.Error);

@@ -125,20 +125,20 @@ namespace LicenseManager.Tabs
                 // The key is spelled "DetachaleProducts", and this lookup must match it exactly; a
                 // missing key throws KeyNotFoundException and a non-list value throws
                 // InvalidCastException.
-                List<SentinelDetachableProduct> detachaleProducts = (List<SentinelDetachableProduct>)result.Output["DetachaleProducts"];
-                if (detachaleProducts.Count == 0)
+                List<SentinelDetachableProduct> detachableProducts = (List<SentinelDetachableProduct>)result.Output["DetachaleProducts"];
+                if (detachableProducts.Count == 0)
                 {
                     MessageBox.Show("There is no License available for check-out.");
                     return;
                 }
 
-                List<SimpleKeys> AvailableHaspKeys = new List<SimpleKeys>();
-                foreach (SentinelDetachableProduct key in detachaleProducts)
+                List<SimpleKeys> availableKeys = new List<SimpleKeys>();
+                foreach (SentinelDetachableProduct product in detachableProducts)
                 {
-                    SimpleKeys simpleKey = new SimpleKeys(key.ProductId, key.ProductName);
-                    AvailableHaspKeys.Add(simpleKey);
+                    SimpleKeys simpleKey = new SimpleKeys(product.ProductId, product.ProductName);
+                    availableKeys.Add(simpleKey);
                 }
-                TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Checkout, AvailableHaspKeys);
+                TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Checkout, availableKeys);
                 transferDlg.ShowDialog();
             }
             else
@@ -158,10 +158,10 @@ namespace LicenseManager.Tabs
             {
                 // An "AttachedKeys" entry must be present and be a List<SimpleKeys>, or this cast
                 // or lookup throws.
-                List<SimpleKeys> AttachedKeys = (List<SimpleKeys>)result.Output["AttachedKeys"];
-                if (AttachedKeys.Count > 0)
+                List<SimpleKeys> attachedKeys = (List<SimpleKeys>)result.Output["AttachedKeys"];
+                if (attachedKeys.Count > 0)
                 {
-                    TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Return, AttachedKeys);
+                    TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Return, attachedKeys);
                     transferDlg.ShowDialog();
                 }
                 else

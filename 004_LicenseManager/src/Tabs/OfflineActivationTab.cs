@@ -42,13 +42,13 @@ namespace LicenseManager.Tabs
             if (fileDialog.ShowDialog() == DialogResult.OK)
                 fileName = fileDialog.FileName;
 
-            object productReturnStr = "";
+            object macId = "";
             if (opResult.Success == true && !string.IsNullOrEmpty(fileName))
             {
                 // Only the "MacID" output value is saved, as plain text; step 2 reads this text
                 // back as the fingerprint contents.
-                opResult.Output.TryGetValue("MacID", out productReturnStr);
-                System.IO.File.WriteAllText(fileName, productReturnStr.ToString());
+                opResult.Output.TryGetValue("MacID", out macId);
+                System.IO.File.WriteAllText(fileName, macId.ToString());
             }
         }
 
@@ -66,8 +66,8 @@ namespace LicenseManager.Tabs
             {
                 // The license file chosen by the user is deployed on this machine. A message
                 // appears only on success.
-                OperationResult OPresult = LicenseAgentLibrary.UpdateLicense(fileDialog.FileName);
-                if (OPresult.Success == true)
+                OperationResult result = LicenseAgentLibrary.UpdateLicense(fileDialog.FileName);
+                if (result.Success == true)
                 {
                     MessageBox.Show("Deploy the license on this machine. Please enjoy.");
                 }
@@ -108,8 +108,8 @@ namespace LicenseManager.Tabs
                     MessageBox.Show("Activation OK.", Context.AppTitle, MessageBoxButtons.OK,
                             MessageBoxIcon.Information);
                     //save v2c
-                    object productReturnStr = "";
-                    activationResult.Output.TryGetValue("V2C", out productReturnStr);
+                    object v2c = "";
+                    activationResult.Output.TryGetValue("V2C", out v2c);
                     string fileName = string.Empty;
                     var saveFileDialog = new SaveFileDialog();
                     saveFileDialog.Title = " Save v2c File:";
@@ -119,7 +119,7 @@ namespace LicenseManager.Tabs
                     if (saveFileDialog.ShowDialog() == DialogResult.OK)
                         fileName = saveFileDialog.FileName;
                     if (!string.IsNullOrEmpty(fileName))
-                        System.IO.File.WriteAllText(fileName, productReturnStr.ToString());
+                        System.IO.File.WriteAllText(fileName, v2c.ToString());
                 }
                 else
                 {
@@ -127,24 +127,24 @@ namespace LicenseManager.Tabs
                     OperationResult opResult = LicenseAgentLibrary.GetProductKeysWithEntitlementID(productKey);
                     if (opResult.Success == true)
                     {
-                        object productReturnStr = "";
-                        opResult.Output.TryGetValue("pks", out productReturnStr);
-                        List<string> productKeys = (List<string>)productReturnStr;
-                        string productkeys = string.Empty;
+                        object pks = "";
+                        opResult.Output.TryGetValue("pks", out pks);
+                        List<string> productKeys = (List<string>)pks;
+                        string keyToTry = string.Empty;
                         // Keys are tried in list order against the same fingerprint. The first
                         // success ends the loop, so at most one license file is saved.
                         for (int i = 0; i < productKeys.Count; i++)
                         {
-                            productkeys = productKeys[i];
-                            var activationResult1 = LicenseAgentLibrary.ActivateLicenseByProductKeyOFFline(productkeys, contents);
-                            if (activationResult1.Success == true)
+                            keyToTry = productKeys[i];
+                            var keyActivationResult = LicenseAgentLibrary.ActivateLicenseByProductKeyOFFline(keyToTry, contents);
+                            if (keyActivationResult.Success == true)
                             {
                                 MessageBox.Show("Activation OK.", Context.AppTitle, MessageBoxButtons.OK,
                             MessageBoxIcon.Information);
 
                                 //save v2c
-                                object v2CReturnStr = "";
-                                activationResult1.Output.TryGetValue("V2C", out v2CReturnStr);
+                                object v2c = "";
+                                keyActivationResult.Output.TryGetValue("V2C", out v2c);
                                 string fileName = string.Empty;
                                 var saveFileDialog = new SaveFileDialog();
                                 saveFileDialog.Title = " Save v2c File:";
@@ -155,7 +155,7 @@ namespace LicenseManager.Tabs
                                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                                     fileName = saveFileDialog.FileName;
                                 if (!string.IsNullOrEmpty(fileName))
-                                    System.IO.File.WriteAllText(fileName, v2CReturnStr.ToString());
+                                    System.IO.File.WriteAllText(fileName, v2c.ToString());
                                 break;
                             }
                         }
