@@ -11,7 +11,7 @@ namespace LicenseManager.Tabs
         private System.Windows.Forms.Label lbLatestUpdate;
         private System.Windows.Forms.Button btnCheckUpdate;
         private System.Windows.Forms.Button btnApply;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lblDays;
         private System.Windows.Forms.TextBox textInterval;
         private System.Windows.Forms.CheckBox chkEnableAutoUpdate;
         private System.Windows.Forms.Label lblNextStatus;
@@ -54,7 +54,7 @@ namespace LicenseManager.Tabs
             this.lbLatestUpdate = new System.Windows.Forms.Label();
             this.btnCheckUpdate = new System.Windows.Forms.Button();
             this.btnApply = new System.Windows.Forms.Button();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lblDays = new System.Windows.Forms.Label();
             this.textInterval = new System.Windows.Forms.TextBox();
             this.chkEnableAutoUpdate = new System.Windows.Forms.CheckBox();
             this.lbCurrentVersion = new System.Windows.Forms.Label();
@@ -67,7 +67,7 @@ namespace LicenseManager.Tabs
             this.grpLicenseManager.Controls.Add(this.lbLatestUpdate);
             this.grpLicenseManager.Controls.Add(this.btnCheckUpdate);
             this.grpLicenseManager.Controls.Add(this.btnApply);
-            this.grpLicenseManager.Controls.Add(this.label1);
+            this.grpLicenseManager.Controls.Add(this.lblDays);
             this.grpLicenseManager.Controls.Add(this.textInterval);
             this.grpLicenseManager.Controls.Add(this.chkEnableAutoUpdate);
             this.grpLicenseManager.Controls.Add(this.lbCurrentVersion);
@@ -118,15 +118,15 @@ namespace LicenseManager.Tabs
             this.btnApply.UseVisualStyleBackColor = true;
             this.btnApply.Visible = false;
             // 
-            // label1
+            // lblDays
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(368, 122);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(39, 20);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "days";
-            this.label1.Visible = false;
+            this.lblDays.AutoSize = true;
+            this.lblDays.Location = new System.Drawing.Point(368, 122);
+            this.lblDays.Name = "lblDays";
+            this.lblDays.Size = new System.Drawing.Size(39, 20);
+            this.lblDays.TabIndex = 3;
+            this.lblDays.Text = "days";
+            this.lblDays.Visible = false;
             // 
             // textInterval
             // 

@@ -33,8 +33,8 @@ namespace LicenseManager.Tabs
             this.stepOneGroupBox = new System.Windows.Forms.GroupBox();
             this.saveButton = new System.Windows.Forms.Button();
             this.saveLabel = new System.Windows.Forms.Label();
-            this.Step2GroupBox = new System.Windows.Forms.GroupBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.stepTwoGroupBox = new System.Windows.Forms.GroupBox();
+            this.productKeyLabel = new System.Windows.Forms.Label();
             this.btnActivate = new System.Windows.Forms.Button();
             this.productKeyTextBox = new System.Windows.Forms.TextBox();
             this.stepThreeGroupBox = new System.Windows.Forms.GroupBox();
@@ -42,7 +42,7 @@ namespace LicenseManager.Tabs
             this.activateLabel = new System.Windows.Forms.Label();
             this.tableLayoutPanel1.SuspendLayout();
             this.stepOneGroupBox.SuspendLayout();
-            this.Step2GroupBox.SuspendLayout();
+            this.stepTwoGroupBox.SuspendLayout();
             this.stepThreeGroupBox.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -55,7 +55,7 @@ namespace LicenseManager.Tabs
             this.tableLayoutPanel1.ColumnCount = 1;
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.Controls.Add(this.stepOneGroupBox, 0, 0);
-            this.tableLayoutPanel1.Controls.Add(this.Step2GroupBox, 0, 1);
+            this.tableLayoutPanel1.Controls.Add(this.stepTwoGroupBox, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.stepThreeGroupBox, 0, 2);
             this.tableLayoutPanel1.Location = new System.Drawing.Point(3, 3);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
@@ -96,27 +96,27 @@ namespace LicenseManager.Tabs
             this.saveLabel.TabIndex = 0;
             this.saveLabel.Text = "Click Save MAC ID to Save a MAC ID file.";
             // 
-            // Step2GroupBox
+            // stepTwoGroupBox
             // 
-            this.Step2GroupBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
-            this.Step2GroupBox.Controls.Add(this.label1);
-            this.Step2GroupBox.Controls.Add(this.btnActivate);
-            this.Step2GroupBox.Controls.Add(this.productKeyTextBox);
-            this.Step2GroupBox.Location = new System.Drawing.Point(3, 107);
-            this.Step2GroupBox.Name = "Step2GroupBox";
-            this.Step2GroupBox.Size = new System.Drawing.Size(613, 98);
-            this.Step2GroupBox.TabIndex = 4;
-            this.Step2GroupBox.TabStop = false;
-            this.Step2GroupBox.Text = "Step 2";
+            this.stepTwoGroupBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
+            this.stepTwoGroupBox.Controls.Add(this.productKeyLabel);
+            this.stepTwoGroupBox.Controls.Add(this.btnActivate);
+            this.stepTwoGroupBox.Controls.Add(this.productKeyTextBox);
+            this.stepTwoGroupBox.Location = new System.Drawing.Point(3, 107);
+            this.stepTwoGroupBox.Name = "stepTwoGroupBox";
+            this.stepTwoGroupBox.Size = new System.Drawing.Size(613, 98);
+            this.stepTwoGroupBox.TabIndex = 4;
+            this.stepTwoGroupBox.TabStop = false;
+            this.stepTwoGroupBox.Text = "Step 2";
             // 
-            // label1
+            // productKeyLabel
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(11, 27);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(475, 20);
-            this.label1.TabIndex = 4;
-            this.label1.Text = "Please input the Entitlement ID and browse the MAC ID file to Activate";
+            this.productKeyLabel.AutoSize = true;
+            this.productKeyLabel.Location = new System.Drawing.Point(11, 27);
+            this.productKeyLabel.Name = "productKeyLabel";
+            this.productKeyLabel.Size = new System.Drawing.Size(475, 20);
+            this.productKeyLabel.TabIndex = 4;
+            this.productKeyLabel.Text = "Please input the Entitlement ID and browse the MAC ID file to Activate";
             // 
             // btnActivate
             // 
@@ -177,8 +177,8 @@ namespace LicenseManager.Tabs
             this.tableLayoutPanel1.ResumeLayout(false);
             this.stepOneGroupBox.ResumeLayout(false);
             this.stepOneGroupBox.PerformLayout();
-            this.Step2GroupBox.ResumeLayout(false);
-            this.Step2GroupBox.PerformLayout();
+            this.stepTwoGroupBox.ResumeLayout(false);
+            this.stepTwoGroupBox.PerformLayout();
             this.stepThreeGroupBox.ResumeLayout(false);
             this.stepThreeGroupBox.PerformLayout();
             this.ResumeLayout(false);
@@ -196,8 +196,8 @@ namespace LicenseManager.Tabs
         private System.Windows.Forms.Button saveButton;
         private System.Windows.Forms.Button activateButton;
         private System.Windows.Forms.Label activateLabel;
-        private System.Windows.Forms.GroupBox Step2GroupBox;
+        private System.Windows.Forms.GroupBox stepTwoGroupBox;
         private System.Windows.Forms.Button btnActivate;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label productKeyLabel;
     }
 }

@@ -29,20 +29,20 @@ namespace LicenseManager.Tabs
         /// </summary>
         private void InitializeComponent()
         {
-            this.linkLableRun = new System.Windows.Forms.LinkLabel();
+            this.linkLabelRun = new System.Windows.Forms.LinkLabel();
             this.linkLabelRestart = new System.Windows.Forms.LinkLabel();
             this.SuspendLayout();
             // 
-            // linkLableRun
+            // linkLabelRun
             // 
-            this.linkLableRun.AutoSize = true;
-            this.linkLableRun.Location = new System.Drawing.Point(66, 53);
-            this.linkLableRun.Name = "linkLableRun";
-            this.linkLableRun.Size = new System.Drawing.Size(115, 20);
-            this.linkLableRun.TabIndex = 0;
-            this.linkLableRun.TabStop = true;
-            this.linkLableRun.Text = "Run Diagnostics";
-            this.linkLableRun.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLableRun_LinkClicked);
+            this.linkLabelRun.AutoSize = true;
+            this.linkLabelRun.Location = new System.Drawing.Point(66, 53);
+            this.linkLabelRun.Name = "linkLabelRun";
+            this.linkLabelRun.Size = new System.Drawing.Size(115, 20);
+            this.linkLabelRun.TabIndex = 0;
+            this.linkLabelRun.TabStop = true;
+            this.linkLabelRun.Text = "Run Diagnostics";
+            this.linkLabelRun.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelRun_LinkClicked);
             // 
             // linkLabelRestart
             // 
@@ -60,7 +60,7 @@ namespace LicenseManager.Tabs
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 20F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.linkLabelRestart);
-            this.Controls.Add(this.linkLableRun);
+            this.Controls.Add(this.linkLabelRun);
             this.Name = "tools";
             this.Size = new System.Drawing.Size(625, 320);
             this.ResumeLayout(false);
@@ -70,7 +70,7 @@ namespace LicenseManager.Tabs
 
 
         #endregion
-        private System.Windows.Forms.LinkLabel linkLableRun;
+        private System.Windows.Forms.LinkLabel linkLabelRun;
         private System.Windows.Forms.LinkLabel linkLabelRestart;
     }
 }

@@ -16,7 +16,7 @@ namespace LicenseManager.Tabs
             get { return "Tools"; }
         }
 
-        private void linkLableRun_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelRun_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             using DiagnosticsDlg dlg = new DiagnosticsDlg();
             // This call is modal and blocks the tab until the diagnostics dialog closes.
