@@ -38,7 +38,7 @@ namespace LicenseManager.Tabs
             this.iPv4AddressTextBox.Text = Context.NetworkLicenseHost;
             // daysInput has Minimum 1, so a stored value below 1 or above the default Maximum of
             // 100 makes this assignment throw ArgumentOutOfRangeException.
-            daysInput.Value = (decimal)Context.CheckoutDays;
+            daysInput.Value = Context.CheckoutDays;
             string licenseScope = Context.NetworkLicenseHost;
 
             // The handshake with the stored host runs only when network licensing was saved as on.
@@ -57,8 +57,7 @@ namespace LicenseManager.Tabs
                 // The handshake here passes an empty host, not the host typed in; the host only
                 // reaches the library through ConfigureAdmin below.
                 LicenseAdminAgentLibrary.EstablishWithManager("");
-                OperationResult result = new OperationResult();
-                result = LicenseAdminAgentLibrary.ConfigureAdmin(Context.NetworkLicenseHost);
+                OperationResult result = LicenseAdminAgentLibrary.ConfigureAdmin(Context.NetworkLicenseHost);
                 if (result.Success)
                 {
                     MessageBox.Show("Set the Network License successfully.");
@@ -119,29 +118,28 @@ namespace LicenseManager.Tabs
             // The chosen days are stored before the server is queried, so the value persists even
             // when no product can be checked out.
             Context.CheckoutDays = (int)daysInput.Value;
-            OperationResult result = new OperationResult();
             LicenseAdminAgentLibrary.EstablishWithManager(Context.NetworkLicenseHost);
-            result = LicenseAdminAgentLibrary.GetDetachableProducts();
+            OperationResult result = LicenseAdminAgentLibrary.GetDetachableProducts();
             if (result.Success)
             {
                 // The key is spelled "DetachaleProducts", and this lookup must match it exactly; a
                 // missing key throws KeyNotFoundException and a non-list value throws
                 // InvalidCastException.
-                List<SentinelDetachableProduct> detachaleProducts = (List<SentinelDetachableProduct>)result.Output["DetachaleProducts"];
-                if (detachaleProducts.Count == 0)
+                List<SentinelDetachableProduct> detachableProducts = (List<SentinelDetachableProduct>)result.Output["DetachaleProducts"];
+                if (detachableProducts.Count == 0)
                 {
                     MessageBox.Show("There is no License available for check-out.");
                     return;
                 }
 
-                List<SimpleKeys> AvailableHaspKeys = new List<SimpleKeys>();
-                foreach (SentinelDetachableProduct key in detachaleProducts)
+                List<SimpleKeys> availableKeys = new List<SimpleKeys>();
+                foreach (SentinelDetachableProduct product in detachableProducts)
                 {
-                    SimpleKeys simpleKey = new SimpleKeys(key.ProductId, key.ProductName);
-                    AvailableHaspKeys.Add(simpleKey);
+                    SimpleKeys simpleKey = new SimpleKeys(product.ProductId, product.ProductName);
+                    availableKeys.Add(simpleKey);
                 }
-                TranferDlg tranferDlg = new TranferDlg(TranferDlg.TransferTypes.Checkout, AvailableHaspKeys);
-                tranferDlg.ShowDialog();
+                TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Checkout, availableKeys);
+                transferDlg.ShowDialog();
             }
             else
             {
@@ -160,11 +158,11 @@ namespace LicenseManager.Tabs
             {
                 // An "AttachedKeys" entry must be present and be a List<SimpleKeys>, or this cast
                 // or lookup throws.
-                List<SimpleKeys> AttachedKeys = (List<SimpleKeys>)result.Output["AttachedKeys"];
-                if (AttachedKeys.Count > 0)
+                List<SimpleKeys> attachedKeys = (List<SimpleKeys>)result.Output["AttachedKeys"];
+                if (attachedKeys.Count > 0)
                 {
-                    TranferDlg tranferDlg = new TranferDlg(TranferDlg.TransferTypes.Return, AttachedKeys);
-                    tranferDlg.ShowDialog();
+                    TransferDlg transferDlg = new TransferDlg(TransferDlg.TransferTypes.Return, attachedKeys);
+                    transferDlg.ShowDialog();
                 }
                 else
                 {

@@ -16,7 +16,7 @@ namespace LicenseManager.Tabs
             get { return "Tools"; }
         }
 
-        private void linkLableRun_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelRun_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             using DiagnosticsDlg dlg = new DiagnosticsDlg();
             // This call is modal and blocks the tab until the diagnostics dialog closes.
@@ -26,8 +26,7 @@ namespace LicenseManager.Tabs
         private void linkLabelRestart_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // A false result sends the user to restart the service by hand; no retry is made here.
-            bool ret = LicenseHelper.RestartHASPLMS();
-            if (ret == true)
+            if (LicenseHelper.RestartHASPLMS())
             {
                 MessageBox.Show("License Service (HASPLMS) restarted successfully.");
             }

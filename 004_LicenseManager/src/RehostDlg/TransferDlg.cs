@@ -10,7 +10,7 @@ namespace LicenseManager.RehostDlg
     /// Dialog that lists the supplied keys and runs one transfer action on the selected key. The
     /// action is fixed by the TransferTypes value given at construction.
     /// </summary>
-    public class TranferDlg : Form
+    public class TransferDlg : Form
     {
         /// <summary>
         /// Chooses which branch of btnOK_Click runs and which title and button caption Load sets.
@@ -27,7 +27,7 @@ namespace LicenseManager.RehostDlg
         /// Rows shown in the grid. Grid row indexes map straight onto this list, so it must stay in
         /// the same order as the bound rows.
         /// </summary>
-        public List<TransferDlg.KeyInfo> KeysList { get; set; } = new List<TransferDlg.KeyInfo>();
+        public List<KeyInfo> KeysList { get; set; } = new List<KeyInfo>();
 
         TransferTypes transferType;
         public string id = string.Empty;
@@ -36,14 +36,14 @@ namespace LicenseManager.RehostDlg
         /// The binding chain is set up here, but rows only appear once Load calls updateList with
         /// the keys passed in.
         /// </summary>
-        public TranferDlg(TransferTypes type, List<SentinelLDK.SimpleKeys> keys)
+        public TransferDlg(TransferTypes type, List<SentinelLDK.SimpleKeys> keys)
         {
             InitializeComponent();
             transferType = type;
             this.KeyInfoList = keys;
             // A fresh list is created before it is bound, so the binding source holds this
             // instance. Replacing KeysList later would leave the grid showing the old list.
-            this.KeysList = new List<TransferDlg.KeyInfo>();
+            this.KeysList = new List<KeyInfo>();
             keyBindingSource.DataSource = KeysList;
             dataGridView.DataSource = keyBindingSource;
         }
@@ -84,9 +84,8 @@ namespace LicenseManager.RehostDlg
                         return ;
                     }
 
-                   LicenseAgent.OperationResult result = new LicenseAgent.OperationResult();
                     // Checks out from the configured network host for Context.CheckoutDays days.
-                    result = LicenseLibraryProject.LicenseAgentLibrary.CheckoutKey(
+                    LicenseAgent.OperationResult result = LicenseLibraryProject.LicenseAgentLibrary.CheckoutKey(
                         Context.NetworkLicenseHost, id, Context.CheckoutDays
                         );
                     if(result.Success)
@@ -119,8 +118,7 @@ namespace LicenseManager.RehostDlg
                         return;
                     }
 
-                    LicenseAgent.OperationResult returnResult = new LicenseAgent.OperationResult();
-                    returnResult = LicenseLibraryProject.LicenseAgentLibrary.ReturnKey(returnKeyId);
+                    LicenseAgent.OperationResult returnResult = LicenseLibraryProject.LicenseAgentLibrary.ReturnKey(returnKeyId);
                     if (returnResult.Success)
                     {
                         MessageBox.Show("License return successful!");
@@ -176,8 +174,8 @@ namespace LicenseManager.RehostDlg
                     {
                         // The h2h content is read from the "h2h" entry of the result output
                         // dictionary.
-                        object obj = "";
-                        ((Dictionary<string, object>)transferResult.Output).TryGetValue("h2h", out obj);
+                        object h2h = "";
+                        transferResult.Output.TryGetValue("h2h", out h2h);
                         string path2H2HFile = string.Empty;
                         using var saveDlg = new SaveFileDialog()
                         {
@@ -196,7 +194,7 @@ namespace LicenseManager.RehostDlg
                         {
                             path2H2HFile = System.IO.Path.Combine(Environment.CurrentDirectory, keyid + "-h2h.xml");
                         }
-                        System.IO.File.WriteAllText(path2H2HFile, obj.ToString());
+                        System.IO.File.WriteAllText(path2H2HFile, h2h.ToString());
                         MessageBox.Show(path2H2HFile + " was successfully saved.\nCopy the h2h file to DESTINATION PC and follow step 3.");
                     }else{
                         MessageBox.Show("Transfer key failed." + transferResult.Error);
@@ -210,7 +208,7 @@ namespace LicenseManager.RehostDlg
         /// Fills the grid and sets the title and button caption for the chosen mode before the
         /// dialog is shown.
         /// </summary>
-        private void TranferDlg_Load(object sender, EventArgs e)
+        private void TransferDlg_Load(object sender, EventArgs e)
         {
             updateList(KeyInfoList);
             switch (transferType)
@@ -240,7 +238,7 @@ namespace LicenseManager.RehostDlg
             KeysList.Clear();
             foreach (var key in keys)
             {
-                TransferDlg.KeyInfo info = new TransferDlg.KeyInfo();
+                KeyInfo info = new KeyInfo();
 
                 info.KeyId = key.keyId;
                 info.ProductName = key.FeatureName;
@@ -317,7 +315,7 @@ namespace LicenseManager.RehostDlg
             this.btnCancel.UseVisualStyleBackColor = true;
             this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
             // 
-            // TranferDlg
+            // TransferDlg
             // 
             this.AutoScaleDimensions = new SizeF(8F, 20F);
             this.AutoScaleMode = AutoScaleMode.Font;
@@ -325,9 +323,9 @@ namespace LicenseManager.RehostDlg
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);
             this.Controls.Add(this.dataGridView);
-            this.Name = "TranferDlg";
-            this.Text = "TranferDlg";
-            this.Load += new EventHandler(this.TranferDlg_Load);
+            this.Name = "TransferDlg";
+            this.Text = "TransferDlg";
+            this.Load += new EventHandler(this.TransferDlg_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.keyBindingSource)).EndInit();
             this.ResumeLayout(false);
@@ -336,7 +334,7 @@ namespace LicenseManager.RehostDlg
     }
 }
 
-namespace LicenseManager.TransferDlg
+namespace LicenseManager.RehostDlg
 {
     /// <summary>
     /// Grid row model. DisplayName sets the column headers generated by auto binding.
