@@ -125,7 +125,7 @@ namespace LicenseManager.Tabs
                 }
             }
 
-            // Retrive the AP100US version with cadcam_res.dll
+            // Retrieve the AP100US version with cadcam_res.dll
             try
             {
                 var root = string.Empty;
