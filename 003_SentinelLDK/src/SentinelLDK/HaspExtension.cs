@@ -19,17 +19,17 @@ namespace SentinelLDK
         {
             // Each step returns an empty string rather than throwing when an element is absent,
             // but a string that is not well-formed XML still makes XDocument.Parse throw.
-            XElement xElement;
+            XElement xKeyspecNode;
             XElement xHaspInfoNode = XDocument.Parse(haspInfoXml).Element("hasp_info");
-            if (xHaspInfoNode != null && (xElement = xHaspInfoNode.Element("keyspec")) != null)
+            if (xHaspInfoNode != null && (xKeyspecNode = xHaspInfoNode.Element("keyspec")) != null)
             {
                 // The ID is the text of hasp_info/keyspec/hasp/haspid; a keyspec with no hasp
                 // child gives an empty string.
-                XElement xElement2 = xElement.Element("hasp");
-                XElement xElement3 = xElement2?.Element("haspid");
-                if (xElement3 != null)
+                XElement xHaspNode = xKeyspecNode.Element("hasp");
+                XElement xHaspIdNode = xHaspNode?.Element("haspid");
+                if (xHaspIdNode != null)
                 {
-                    return xElement3.Value;
+                    return xHaspIdNode.Value;
                 }
             }
             return string.Empty;
@@ -42,19 +42,19 @@ namespace SentinelLDK
         /// <returns>The HASP License KEY ID as a string value; returns an empty string if a HASP License KEY ID could not be found.</returns>
         public static string GetKeyId(string haspInfoXml)
         {
-            XElement xElement;
+            XElement xHaspscopeNode;
             XElement xHaspInfoNode = XDocument.Parse(haspInfoXml).Element("hasp_info");
             // Unlike GetHaspId, this reads the id attribute of hasp_info/haspscope/vendor/hasp
             // rather than an element's text.
-            if (xHaspInfoNode != null && (xElement = xHaspInfoNode.Element("haspscope")) != null)
+            if (xHaspInfoNode != null && (xHaspscopeNode = xHaspInfoNode.Element("haspscope")) != null)
             {
-                XElement xElement2 = xElement.Element("vendor");
-                XElement xElement3 = xElement2?.Element("hasp");
-                if (xElement3 != null)
+                XElement xVendorNode = xHaspscopeNode.Element("vendor");
+                XElement xHaspNode = xVendorNode?.Element("hasp");
+                if (xHaspNode != null)
                 {
                     // The explicit string cast returns null when the hasp element has no id
                     // attribute, so callers can get null here as well as an empty string.
-                    return (string)xElement3.Attribute("id");
+                    return (string)xHaspNode.Attribute("id");
                 }
             }
             return string.Empty;
@@ -117,21 +117,21 @@ namespace SentinelLDK
         /// <returns>The activation string; returns an empty string if no activation string could be found.</returns>
         public static string GetActivationString(string activationXml)
         {
-            XElement xElement;
+            XElement xActivationNode;
             // The expected path is activations/activation/licenseKeys/licenseKey/key, and only the
             // first entry at each level is used.
             XElement xActivationsNode = XDocument.Parse(activationXml).Element("activations");
-            if (xActivationsNode != null && (xElement = xActivationsNode.Element("activation")) != null)
+            if (xActivationsNode != null && (xActivationNode = xActivationsNode.Element("activation")) != null)
             {
-                XElement xElement2 = xElement.Element("licenseKeys");
-                XElement xElement3 = xElement2?.Element("licenseKey");
-                XElement xElement4 = xElement3?.Element("key");
-                if (xElement4 != null)
+                XElement xLicenseKeysNode = xActivationNode.Element("licenseKeys");
+                XElement xLicenseKeyNode = xLicenseKeysNode?.Element("licenseKey");
+                XElement xKeyNode = xLicenseKeyNode?.Element("key");
+                if (xKeyNode != null)
                 {
                     // The text is HTML-decoded because the key content arrives entity-escaped;
                     // FirstNode is taken as it is, so a key element with no child node would fail
                     // here.
-                    return HttpUtility.HtmlDecode(xElement4.FirstNode.ToString());
+                    return HttpUtility.HtmlDecode(xKeyNode.FirstNode.ToString());
                 }
             }
             return string.Empty;
@@ -150,9 +150,8 @@ namespace SentinelLDK
             // parsed FeatureCollection holds nothing more than that.
             string xFormat = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspformat root=\"hasp_info\"> <feature>  <attribute name=\"id\" />  <element name=\"license\" /> </feature></haspformat>";
             string xmlOutData = null;
-            HaspStatus status;
-            HaspStatus result = (status = Hasp.GetInfo(scope.Scope, xFormat, VendorCode.Code, ref xmlOutData));
-            if (result == HaspStatus.StatusOk)
+            HaspStatus status = Hasp.GetInfo(scope.Scope, xFormat, VendorCode.Code, ref xmlOutData);
+            if (status == HaspStatus.StatusOk)
             {
                 coll = XmlExtension.Parse<FeatureCollection>(xmlOutData);
                 return status;
@@ -177,9 +176,8 @@ namespace SentinelLDK
             // The out string stays empty unless GetInfo returns StatusOk.
             c2v = string.Empty;
             string xmlOutData = null;
-            HaspStatus result;
-            HaspStatus num = (result = Hasp.GetInfo(scope.Scope, xFormat, VendorCode.Code, ref xmlOutData));
-            if (num == HaspStatus.StatusOk)
+            HaspStatus result = Hasp.GetInfo(scope.Scope, xFormat, VendorCode.Code, ref xmlOutData);
+            if (result == HaspStatus.StatusOk)
             {
                 c2v = xmlOutData;
             }
